@@ -1,0 +1,13 @@
+namespace Melnolix.Pages;
+
+[Microsoft.Maui.Controls.Xaml.XamlFilePath("Pages/MenuLateral/ReportarProblemaPage.xaml")]
+public partial class ReportarProblemaPage : ContentPage
+{
+	/// <summary>
+	/// All content, including the feedback control tagged "#Bug", is declared in XAML.
+	/// </summary>
+	public ReportarProblemaPage()
+	{
+		InitializeComponent();
+	}
+}

@@ -1,0 +1,38 @@
+using Microsoft.Extensions.DependencyInjection;
+
+namespace Melnolix.Provider;
+
+/// <summary>
+/// Lazily caches the MAUI application's service provider for static lookups.
+/// </summary>
+public static class ServicesProvider
+{
+
+    private static IServiceProvider _current;
+
+    /// <summary>
+    /// Get a service of specific type
+    /// </summary>
+    /// <typeparam name="TService"></typeparam>
+    /// <returns><see cref="TService"/> type service</returns>
+    public static TService GetService<TService>() => Current.GetService<TService>();
+
+    public static IServiceProvider Current =>
+        _current ?? (_current = CreateServiceProvider());
+
+
+    private static IServiceProvider CreateServiceProvider()
+    {
+        return Microsoft.Maui.MauiApplication.Current.Services;
+    }
+
+    /// <summary>
+    /// Disposes the cached provider when disposable and clears it, so the next access fetches it
+    /// again.
+    /// </summary>
+    public static void Reset()
+    {
+        (_current as IDisposable)?.Dispose();
+        _current = null;
+    }
+}

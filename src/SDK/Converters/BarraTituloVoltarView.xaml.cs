@@ -1,0 +1,50 @@
+using Melnolix.SDK.Controls;
+
+namespace Melnolix.SDK.Converters;
+
+public partial class BarraTituloVoltarView : ContentView
+{
+    /// <summary>
+    /// Default title is "Voltar"; the change callback copies every new value into the label.
+    /// </summary>
+    public static readonly BindableProperty TitleProperty =
+    BindableProperty.Create(
+        "Title",
+        typeof(string),
+        typeof(BarraTituloVoltarView),
+        "Voltar",
+        BindingMode.OneWay,
+        propertyChanged: OnIsExpandedChanged);
+    public string Title
+    {
+        get => (string)GetValue(TitleProperty);
+        set => SetValue(TitleProperty, value);
+    }
+
+    /// <summary>
+    /// Assumes the bindable is always this view and the new value non-null, since ToString is
+    /// called directly.
+    /// </summary>
+    private static void OnIsExpandedChanged(BindableObject bindable, object oldValue, object newValue)
+    {
+        var self = bindable as BarraTituloVoltarView;
+        self.lblTitulo.Text = newValue.ToString();
+    }
+
+    public BarraTituloVoltarView()
+    {
+
+        InitializeComponent();
+
+    }
+
+    /// <summary>
+    /// Pops the current page off the Shell navigation stack when the arrow is tapped.
+    /// </summary>
+    private async void TapGestureRecognizer_OnTapped(object sender, TappedEventArgs e)
+    {
+
+        await Shell.Current.Navigation.PopAsync();
+    }
+
+}

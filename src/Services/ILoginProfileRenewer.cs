@@ -1,0 +1,10 @@
+namespace Melnolix.Services;
+
+public interface ILoginProfileRenewer
+{
+	/// <summary>
+	/// Only true or false is reported, with no reason given.
+	/// </summary>
+	Task<bool> Renew();
+
+}

@@ -1,0 +1,12 @@
+using Melnolix.Domain.Dtos;
+
+namespace Melnolix.Services.Interfaces;
+public interface IWishService : IBaseService
+{
+    /// <summary>
+    /// Wish lists are keyed by person id, not by couple id.
+    /// </summary>
+    Task<List<WishItem>> GetWithList(string pessoaId);
+    Task<bool> CreateItemAsync(WishItem newItem);   
+    Task<bool> RemoveItemAsync(string Id); 
+}

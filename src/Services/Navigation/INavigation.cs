@@ -1,0 +1,9 @@
+namespace Melnolix.Services.Navigation
+{
+    /// <summary>
+    /// Declares no members.
+    /// </summary>
+    public interface INavigation
+    {
+    }
+}
