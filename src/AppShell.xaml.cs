@@ -1,6 +1,5 @@
 using Melnolix.Provider;
 using Melnolix.ViewModels;
-using Melnolix.ViewModels.Base;
 
 namespace Melnolix
 {

@@ -41,13 +41,8 @@ public static class MauiProgram
         builder.Services.AddSingleton<IPushService, PushService>();
         builder.Services.AddSingleton<INavigationService, NavigationService>();
         builder.Services.AddSingleton<Pages.MainPage>();
-        // Registering a view model as the implementation of a page type means resolving
-        // ArtigosView yields an ArtigosViewModel instance, and the container demands that
-        // ArtigosViewModel derive from ArtigosView.
-        builder.Services.AddSingleton<ArtigosView, ArtigosViewModel>();
-        // As above, resolving VerTodosArtigosPage yields an ArtigosViewModel, a separate singleton
-        // from the one resolved for ArtigosView.
-        builder.Services.AddSingleton<Pages.VerTodosArtigosPage, ArtigosViewModel>();
+        builder.Services.AddSingleton<ArtigosViewModel>();
+        builder.Services.AddSingleton<Pages.VerTodosArtigosPage>();
         builder.Services.AddSingleton<LoginPage>();
         builder.Services.AddSingleton<ConectarCasalPage>();
         builder.Services.AddSingleton<NotificacoesPage>();

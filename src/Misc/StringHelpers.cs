@@ -6,7 +6,7 @@ namespace Melnolix.Misc
 {
     public static class StringHelpers
     {
-        public static FormattedString GetFormattedBody(string text)
+        public static FormattedString GetFormattedBody(this string text)
         {
             var formattedText = new FormattedString();
             // The capturing groups keep each "### " heading line and each "**...**" run as its own

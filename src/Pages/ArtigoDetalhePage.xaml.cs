@@ -5,7 +5,6 @@ using Maui.Skeleton;
 using Microsoft.Extensions.DependencyInjection;
 using Melnolix.Domain.Dtos;
 using Melnolix.Misc;
-using Melnolix.Pages.Base;
 using Melnolix.SDK.UI;
 using Melnolix.Services.Interfaces;
 using Plugin.Maui.ImageCropper;

@@ -3,7 +3,6 @@ using Melnolix.Services;
 using Melnolix.ViewModels;
 using Melnolix.Provider;
 using Melnolix.SDK.UI;
-using Melnolix.Utils;
 
 namespace Melnolix.Pages;
 

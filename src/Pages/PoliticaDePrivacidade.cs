@@ -1,6 +1,5 @@
 namespace Melnolix.Pages;
 
-[Microsoft.Maui.Controls.Xaml.XamlFilePath("Pages/MenuLateral/PoliticaDePrivacidade.xaml")]
 public partial class PoliticaDePrivacidade : ContentPage
 {
     /// <summary>

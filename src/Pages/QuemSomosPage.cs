@@ -1,6 +1,5 @@
 namespace Melnolix.Pages;
 
-[Microsoft.Maui.Controls.Xaml.XamlFilePath("Pages/MenuLateral/QuemSomosPage.xaml")]
 public partial class QuemSomosPage : ContentPage
 {
     /// <summary>

@@ -1,6 +1,5 @@
 namespace Melnolix.Pages;
 
-[Microsoft.Maui.Controls.Xaml.XamlFilePath("Pages/MenuLateral/ReportarProblemaPage.xaml")]
 public partial class ReportarProblemaPage : ContentPage
 {
 	/// <summary>

@@ -23,7 +23,7 @@ public static class ServicesProvider
 
     private static IServiceProvider CreateServiceProvider()
     {
-        return Microsoft.Maui.MauiApplication.Current.Services;
+        return IPlatformApplication.Current.Services;
     }
 
     /// <summary>

@@ -10,7 +10,6 @@ using Melnolix.Domain.Enums;
 using System.Threading.Tasks;
 using Melnolix.Provider;
 using Melnolix.Services;
-using Melnolix.Domain.Helpers;
 using System;
 using Melnolix.Pages.Popups;
 namespace Melnolix.ViewModels;

@@ -4,7 +4,6 @@ using CommunityToolkit.Maui.Extensions;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Melnolix.Domain.Dtos;
-using Melnolix.Domain.Dtos.Caixinha;
 using Melnolix.Pages.Popups;
 using Melnolix.Provider;
 using Melnolix.SDK.UI;

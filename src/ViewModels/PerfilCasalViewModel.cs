@@ -4,7 +4,6 @@ using Melnolix.Services;
 using Melnolix.Services.Interfaces;
 using System.Runtime.CompilerServices;
 using CommunityToolkit.Maui.Core.Extensions;
-using Melnolix.Resources.Localization;
 using Microsoft.Maui.Devices;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;

@@ -79,8 +79,13 @@ public class MetasDoCasal : INotifyPropertyChanged
     /// points.
     /// </summary>
     public decimal PontosTotais => Lancamentos?.Sum(l => l.Pontos) ?? 0M;
+    /// <summary>
+    /// Share of ValorTotal already saved, from 0 to 100: 250 saved of 1000 gives 25.
+    /// </summary>
+    public int PercentualAtingido => ValorTotal > 0 ? (int)(ValorPoupado * 100 / ValorTotal) : 0;
+    public string Emoji => PercentualAtingido >= 100 ? "img_meta_concluida" : "img_meta_em_andamento";
 
-    public (bool isValid, string errorMessage) IsValid()
+    public (bool IsValid, string Message) IsValid()
     {
         if (string.IsNullOrEmpty(CasalId))
             return (false, "CasalId não pode ser vazio.");

@@ -8,7 +8,7 @@ namespace Melnolix.Domain.Dtos
     /// Only Resolvido raises a change notification. TextoExpiracao, Pontos and IsExpired are not
     /// refreshed when it changes.
     /// </summary>
-    public class Vacilo : INotifyPropertyChanged
+    public partial class Vacilo : INotifyPropertyChanged
     {
         private bool _resolvido;
 

@@ -1,4 +1,3 @@
-using Melnolix.Controls;
 using Sentry;
 
 

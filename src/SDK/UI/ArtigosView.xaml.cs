@@ -33,7 +33,7 @@ public partial class ArtigosView : ContentView
         try
         {
             var haptic = HapticFeedback.Default;
-            haptic.Perform();
+            haptic.Perform(HapticFeedbackType.Click);
             // CommandParameter binds the tapped Artigo; a non-Artigo parameter yields null, and
             // the message and detail page then receive null.
             var artigo = (e.Parameter as Artigo);
@@ -50,7 +50,7 @@ public partial class ArtigosView : ContentView
         try
         {
             var haptic = HapticFeedback.Default;
-            haptic.Perform();
+            haptic.Perform(HapticFeedbackType.Click);
             // Passes the view model's Artigos, not the ArtigosMainPage strip, so the list page
             // receives that collection.
             await Shell.Current.GoToAsync("VerTodosArigosPage", new ShellNavigationQueryParameters() { { "Artigos", viewModel.Artigos } });

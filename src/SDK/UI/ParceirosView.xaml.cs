@@ -11,7 +11,6 @@ using Melnolix.Domain.Dtos;
 using Melnolix.Pages;
 using Melnolix.Provider;
 using Melnolix.Services;
-using Melnolix.Utils;
 using Sentry;
 
 namespace Melnolix.SDK.UI;

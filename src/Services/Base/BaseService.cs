@@ -1,15 +1,13 @@
 using Melnolix.Provider;
 using Melnolix.Push;
-using Melnolix.Repository;
 using Melnolix.Services.Interfaces;
-using Melnolix.ViewModel.Base;
 using Polly;
 using Polly.Wrap;
 using Sentry;
 using System.Net;
 using System.Net.Http.Headers;
 using System.Text.Json;
-using static Melnolix.Services.TokenAppService;
+using static Melnolix.Services.TokenService;
 using IHttpClientFactory = System.Net.Http.IHttpClientFactory;
 
 namespace Melnolix.Services.Base
