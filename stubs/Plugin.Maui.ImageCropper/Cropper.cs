@@ -1,0 +1,19 @@
+// Stand-in for Plugin.Maui.ImageCropper (the cropper is a device screen): the crop keeps the whole
+// image and returns the path it was given.
+namespace Plugin.Maui.ImageCropper;
+
+public class CropSettings
+{
+    public enum CropShapeType { Oval }
+
+    public int AspectRatioX { get; set; }
+    public int AspectRatioY { get; set; }
+    public CropShapeType CropShape { get; set; }
+}
+
+public class Cropper
+{
+    public static Cropper Current { get; } = new();
+
+    public Task<string> Crop(CropSettings settings, string imagePath) => Task.FromResult(imagePath);
+}
