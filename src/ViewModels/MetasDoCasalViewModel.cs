@@ -210,6 +210,9 @@ public partial class MetasDoCasalViewModel : BaseViewModel
     [RelayCommand]
     private async Task CarregaDetalheMeta(string id)
     {
+        // Lembretes da meta, um por intervalo de DiasLembrete, marcados quando houve lançamento.
+        StatusLancamentos = await _metasService.GetDetalhesMeta(id);
+        IsDetalhesMetasCarregado = true;
     }
 
     [RelayCommand]
