@@ -33,11 +33,11 @@ public partial class App : Application
         {
             // Navigation is not awaited, so the constructor returns before the route change
             // completes.
-            Shell.Current.GoToAsync("MainPage");
+            ((Shell)MainPage).GoToAsync("MainPage");
         }
         else
         {
-            Shell.Current.GoToAsync($"LoginPage");
+            ((Shell)MainPage).GoToAsync($"LoginPage");
         }
 
         #region Controle de Modo de Exibição Theme
@@ -79,8 +79,11 @@ public partial class App : Application
         return SecureStorage.GetAsync("access_token").GetAwaiter().GetResult();
     }
 
+    /// <summary>
+    /// Endereço da API principal: a configuração MELNOLIX_API_URL, se houver.
+    /// </summary>
     public static string GetApiUrl()
     {
-        return "https://dsv-api.example";
+        return Environment.GetEnvironmentVariable("MELNOLIX_API_URL") ?? "https://dsv-api.example";
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Threading.Tasks;
 using CommunityToolkit.Maui;
+using Melnolix.Db;
 using Melnolix.Provider;
 using Melnolix.Pages;
 using Melnolix.Pages.Elogios;
@@ -12,6 +13,7 @@ using Melnolix.SDK.UI;
 using Melnolix.Services;
 using Melnolix.Services.Interfaces;
 using Melnolix.Services.Navigation;
+using Melnolix.Services.Dialogs;
 using Melnolix.Services.Rests;
 using Melnolix.ViewModels;
 using Microsoft.Extensions.DependencyInjection;
@@ -20,6 +22,7 @@ using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Devices;
 using Microsoft.Maui.Hosting;
 using Microsoft.Maui.Storage;
+using Plugin.Maui.AppRating;
 using Sentry;
 using Sentry.Maui;
 using SQLite;
@@ -32,6 +35,28 @@ public static class MauiProgram
     /// first open, so startup never fails on a fresh install.
     /// </summary>
     public const SQLiteOpenFlags Flags = SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.SharedCache | SQLiteOpenFlags.Create;
+
+    /// <summary>
+    /// Chamado pela plataforma (MainApplication no Android) para montar o app.
+    /// </summary>
+    public static MauiApp CreateMauiApp()
+    {
+        var builder = MauiApp.CreateBuilder();
+        builder
+            .UseMauiApp<App>()
+            .UseMauiCommunityToolkit()
+            .UseSentry()
+            .UseNavigationService()
+            .RegisterServices()
+            .RegisterViewModels()
+            .RegisterViews()
+            .RegisterRoutes();
+
+        RegisterGlobalExceptionHandlers();
+
+        return builder.Build();
+    }
+
     /// <summary>
     /// Extension method so it can be chained on the builder; each call adds registrations, so
     /// calling it twice would register these types twice.
@@ -55,7 +80,7 @@ public static class MauiProgram
 
     public static MauiAppBuilder RegisterServices(this MauiAppBuilder builder)
     {
-        string ApiEndPoint = "https://dev-api.example";
+        string ApiEndPoint = App.GetApiUrl();
 
         // Named client: services must ask the factory for "httpMelnolix" by this exact name, or
         // they get an unconfigured client with no base address.
@@ -89,6 +114,16 @@ public static class MauiProgram
         builder.Services.AddTransient<IVacilosService, VacilosService>();
         builder.Services.AddTransient<IParceiroService, ParceiroService>();
         builder.Services.AddTransient<ILoginProfileRenewer, LoginProfileRenewer>();
+        builder.Services.AddTransient<ICalendarioService, CalendarioService>();
+
+        builder.Services.AddSingleton<IControleSessaoUsuario, ControleSessaoUsuario>();
+        builder.Services.AddSingleton<IUsuarioLogadoRepository, UsuarioLogadoRepository>();
+        builder.Services.AddSingleton<ICasalRepository, CasalRepository>();
+        builder.Services.AddSingleton<IPessoaRepository, PessoaRepository>();
+        builder.Services.AddSingleton<IArtigosRepository, ArtigosRepository>();
+        builder.Services.AddSingleton<IToastService, ToastService>();
+        builder.Services.AddSingleton<IDialogService, DialogService>();
+        builder.Services.AddSingleton(AppRating.Default);
 
         return builder;
     }
@@ -130,6 +165,7 @@ public static class MauiProgram
         mauiAppBuilder.Services.AddSingleton<ParceirosPage>();
         mauiAppBuilder.Services.AddSingleton<VideosListPage>();
         mauiAppBuilder.Services.AddSingleton<IdentificacaoCasalView>();
+        mauiAppBuilder.Services.AddTransient<ParceirosView>();
         mauiAppBuilder.Services.AddSingleton<AppShellViewModel>();
         mauiAppBuilder.Services.AddSingleton<CadastroStep01Page>();
         mauiAppBuilder.Services.AddSingleton<SelecionarVaciloOuElogioPage>();

@@ -62,7 +62,7 @@ public partial class FornecerFeedBackPage : ContentPage
 
             using (var client = new HttpClient())
             {
-                var url = "https://feedback-api.example/api/feedback";
+                var url = (Environment.GetEnvironmentVariable("MELNOLIX_FEEDBACK_URL") ?? "https://feedback-api.example") + "/api/feedback";
 
                 // The same StringContent instance is posted on every attempt.
                 var response = await _retryPolicy.ExecuteAsync(() => client.PostAsync(url, data));

@@ -75,7 +75,7 @@ namespace Melnolix.Services.Base
                 );
             // Combine as políticas
             retryPolicy = Policy.WrapAsync(unauthorizedRetryPolicy, waitAndRetryPolicy);
-            httpClient.BaseAddress = new Uri("https://dsv-api.example");
+            httpClient.BaseAddress = new Uri(App.GetApiUrl());
 
         }
         /// <summary>

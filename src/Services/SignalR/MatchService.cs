@@ -19,7 +19,7 @@ public class MatchService
     public async Task InitializeAsync()
     {
         _connection = new HubConnectionBuilder()
-            .WithUrl("https://match-api.example/matchHub")
+            .WithUrl((Environment.GetEnvironmentVariable("MELNOLIX_MATCH_URL") ?? "https://match-api.example") + "/matchHub")
             .WithAutomaticReconnect()
             .Build();
 
