@@ -65,7 +65,6 @@ public static class MauiProgram
     {
         builder.Services.AddSingleton<IPushService, PushService>();
         builder.Services.AddSingleton<INavigationService, NavigationService>();
-        builder.Services.AddSingleton<Pages.MainPage>();
         builder.Services.AddSingleton<ArtigosViewModel>();
         builder.Services.AddSingleton<Pages.VerTodosArtigosPage>();
         builder.Services.AddSingleton<LoginPage>();
@@ -152,7 +151,9 @@ public static class MauiProgram
     {
         // Pages are singletons, so navigating back to a route reuses the same page instance and
         // its state.
-        mauiAppBuilder.Services.AddSingleton<MainPage>();
+        // A new home page each time it is opened from the login, so a new login never shows the
+        // previous account's home.
+        mauiAppBuilder.Services.AddTransient<MainPage>();
         mauiAppBuilder.Services.AddSingleton<WishListPage>();
         mauiAppBuilder.Services.AddSingleton<PerfilCasalPage>();
         mauiAppBuilder.Services.AddSingleton<CriarMetaCasalPage>();

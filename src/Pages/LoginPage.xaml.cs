@@ -42,8 +42,9 @@ public partial class LoginPage : ContentPage
 
     private void lblEsqueciSenha_OnTapped(object? sender, TappedEventArgs e)
     {
-        // The push is not awaited, so navigation errors are not observed here.
-        Shell.Current.Navigation.PushAsync(
+        // The push is not awaited, so navigation errors are not observed here. Modal, as
+        // NavegadorWebView's "Fechar" closes it with PopModalAsync.
+        Shell.Current.Navigation.PushModalAsync(
             new NavegadorWebView("https://conta.example/Account/ForgotPassword"));
     }
 

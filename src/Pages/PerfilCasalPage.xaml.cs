@@ -96,8 +96,8 @@ namespace Melnolix.Pages
             // Clearing this flag makes the next launch show the login screen again.
             Preferences.Default.Remove("pula_login");
 
-            // Services are reset before returning to root so the next user gets fresh instances
-            // instead of ones tied to this session.
+            // The cached service provider is cleared before returning to root; the next lookup
+            // reads the app's provider again.
             ServicesProvider.Reset();
             Shell.Current.Navigation.PopToRootAsync();
         }

@@ -27,12 +27,11 @@ public static class ServicesProvider
     }
 
     /// <summary>
-    /// Disposes the cached provider when disposable and clears it, so the next access fetches it
-    /// again.
+    /// Clears the cached provider, so the next access fetches it again. The provider is the app's
+    /// own and stays in use, so it is not disposed here.
     /// </summary>
     public static void Reset()
     {
-        (_current as IDisposable)?.Dispose();
         _current = null;
     }
 }

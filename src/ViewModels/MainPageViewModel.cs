@@ -46,10 +46,10 @@ public partial class MainPageViewModel : BaseViewModel, IDisposable
             var userTask = ServicesProvider.GetService<ILoginService>().GetUserMe();
             var loggedUser = await userTask;
 
-            // Assigned even when the call failed, in which case Result may be null.
-            App.UsuarioLogado = loggedUser.Result;
-            
             if (loggedUser.IsSuccess) {
+                // Only a loaded session replaces the current one; a failed call keeps it.
+                App.UsuarioLogado = loggedUser.Result;
+
                 // Not awaited, so the following refreshes may run before the session write
                 // finishes.
                 _controladorDeSessao.SalvaSessaoAsync(loggedUser.Result.User, loggedUser.Result.Casal);

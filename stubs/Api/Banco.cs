@@ -6,7 +6,7 @@ namespace Melnolix.Api;
 
 public class Banco
 {
-    /// <summary>Access tokens live a day (ExpiresIn, in seconds); refresh tokens until used.</summary>
+    /// <summary>Access tokens live a day (ExpiresIn, in seconds); refresh tokens do not expire.</summary>
     public const int SegundosDoToken = 24 * 60 * 60;
     public const int DiasParaExpirarVacilo = 7;
 

@@ -86,7 +86,7 @@ public static class Servidor
 
         app.MapPost("/auth/refresh", (RenovacaoEntrada renovacao) => banco.Com(() =>
         {
-            if (renovacao.RefreshToken == null || !banco.TokensDeRenovacao.Remove(renovacao.RefreshToken, out var conta))
+            if (renovacao.RefreshToken == null || !banco.TokensDeRenovacao.TryGetValue(renovacao.RefreshToken, out var conta))
                 return Results.BadRequest(new { Title = "Token de renovação inválido.", Status = "400" });
             return Tokens(banco, conta);
         }));

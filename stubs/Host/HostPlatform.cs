@@ -103,6 +103,9 @@ public sealed class HostPlatform : IPlatformApplication
         element.Handler = handler;
     }
 
+    /// <summary>Ends the app, as closing it on a phone does: its UI thread stops.</summary>
+    public void Stop() => Ui.Stop();
+
     /// <summary>The page a person sees: the top modal page, else the Shell's current page.</summary>
     public Page? CurrentPage =>
         Window?.Navigation.ModalStack.LastOrDefault() ?? (Window?.Page as Shell)?.CurrentPage ?? Window?.Page;

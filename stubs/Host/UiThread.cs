@@ -38,9 +38,21 @@ public sealed class UiThread : IDispatcher, IDispatcherProvider
 
     public bool Dispatch(Action action)
     {
-        _queue.Add(action);
-        return true;
+        if (_queue.IsAddingCompleted)
+            return false;
+        try
+        {
+            _queue.Add(action);
+            return true;
+        }
+        catch (InvalidOperationException)
+        {
+            return false;
+        }
     }
+
+    /// <summary>Ends the thread, as when the app's process ends: work posted later is dropped.</summary>
+    public void Stop() => _queue.CompleteAdding();
 
     public bool DispatchDelayed(TimeSpan delay, Action action)
     {

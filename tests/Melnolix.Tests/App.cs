@@ -50,18 +50,24 @@ public abstract class TesteDoApp : IAsyncLifetime
         Banco = await Servidores.Banco();
     }
 
-    public Task DisposeAsync() => Task.CompletedTask;
+    public Task DisposeAsync()
+    {
+        App?.Stop();
+        return Task.CompletedTask;
+    }
 
-    /// <summary>Starts the app (again) with this test's data folder.</summary>
+    /// <summary>Starts the app (again, as after closing it) with this test's data folder.</summary>
     protected async Task Inicia()
     {
+        App?.Stop();
         App = HostPlatform.Start(Pasta);
         await App.WaitUntil(() => App.CurrentPage is not Shell and not null, what: "a page shown");
     }
 
-    protected Task<T> Ui<T>(Func<T> work) => App.OnUi(work);
+    /// <summary>Runs work on the app's UI thread, as a person's touch does.</summary>
+    protected Task<T> Ui<T>(Func<T> work) => App.OnUi(work).WaitAsync(TimeSpan.FromMinutes(1));
 
-    protected Task Ui(Action work) => App.OnUi(() => { work(); return true; });
+    protected Task Ui(Action work) => Ui(() => { work(); return true; });
 
     protected Task Espera(Func<bool> condicao, string oQue, int segundos = 30) => App.WaitUntil(condicao, segundos, oQue);
 
@@ -126,8 +132,25 @@ public abstract class TesteDoApp : IAsyncLifetime
             Clica(Botao(pagina, "Login"));
         });
         await Espera(() => PaginaDoShell is MainPage, "MainPage");
+        // The onboarding opens on each new home page of a first launch.
         if (VersionTracking.IsFirstLaunchForCurrentBuild)
             await FechaOnboarding();
+        await Espera(() => !Todos<RefreshView>(PaginaDoShell)[0].IsRefreshing, "home loaded");
+    }
+
+    /// <summary>
+    /// The session the app keeps in SQLite, once complete: the home page saves it again without
+    /// waiting, deleting the old rows first.
+    /// </summary>
+    protected async Task<MeModel> SessaoSalva()
+    {
+        MeModel sessao = null;
+        for (var vez = 0; vez < 50 && sessao?.Casal?.Pessoa1 == null; vez++)
+        {
+            await Task.Delay(vez == 0 ? 0 : 100);
+            sessao = await Ui(() => Melnolix.Provider.ServicesProvider.GetService<Services.IControleSessaoUsuario>().ObtemSessaoUsuarioAsync()).Unwrap();
+        }
+        return sessao;
     }
 
     /// <summary>The page under any popup or modal page.</summary>

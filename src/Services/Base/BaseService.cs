@@ -104,8 +104,8 @@ namespace Melnolix.Services.Base
                     await ServicesProvider.GetService<IPushService>().Loggout();
                     await _controleSessaoUsuario.RemoveSessaoAsync();
                     Preferences.Default.Remove("pula_login", null);
-                    // Reset runs before navigation so services resolved afterwards are built
-                    // fresh, without the old session.
+                    // The cached service provider is cleared before navigation; the next lookup
+                    // reads the app's provider again.
                     ServicesProvider.Reset();
 
                     Shell.Current.Navigation.PopToRootAsync();

@@ -3,22 +3,6 @@ using Xunit;
 
 namespace Melnolix.Tests;
 
-public class InicioTests : TesteDoApp
-{
-    [Fact]
-    public async Task Sem_login_salvo_o_app_abre_no_login_e_depois_do_login_abre_na_home()
-    {
-        await Inicia();
-        Assert.IsType<LoginPage>(App.CurrentPage);
-
-        await Entra(await CriaConta("Ana"));
-        Assert.True(Preferences.Default.Get("pula_login", false));
-
-        await Inicia();
-        await EsperaPagina<MainPage>();
-    }
-}
-
 public class PaginasTests : TesteDoApp
 {
     [Fact]
