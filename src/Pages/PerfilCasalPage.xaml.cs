@@ -54,7 +54,9 @@ namespace Melnolix.Pages
 
             if (renew)
             {
-                await ServicesProvider.GetService<ILoginService>().GetUserMe();
+                var usuario = await ServicesProvider.GetService<ILoginService>().GetUserMe();
+                if (usuario.IsSuccess)
+                    App.UsuarioLogado = usuario.Result;
             }
         }
 

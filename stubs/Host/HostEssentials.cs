@@ -157,7 +157,7 @@ sealed class HostMediaPicker(HostPlatform host) : IMediaPicker
 {
     public bool IsCaptureSupported => true;
 
-    FileResult? Photo() => host.PhotoToPick is { } path ? new FileResult(path) : null;
+    FileResult? Photo() => host.PhotoToPick is { } path ? new HostFileResult(path) : null;
 
     public Task<FileResult?> PickPhotoAsync(MediaPickerOptions? options = null) => Task.FromResult(Photo());
     public Task<List<FileResult>> PickPhotosAsync(MediaPickerOptions? options = null) => Task.FromResult(Photo() is { } p ? new List<FileResult> { p } : []);

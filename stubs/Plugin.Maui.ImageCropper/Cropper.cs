@@ -1,5 +1,6 @@
 // Stand-in for Plugin.Maui.ImageCropper (the cropper is a device screen): the crop keeps the whole
-// image and returns the path it was given.
+// image and returns the path it was given once the screen is done, after the caller goes on, as a
+// screen that opens and is confirmed later does.
 namespace Plugin.Maui.ImageCropper;
 
 public class CropSettings
@@ -15,5 +16,9 @@ public class Cropper
 {
     public static Cropper Current { get; } = new();
 
-    public Task<string> Crop(CropSettings settings, string imagePath) => Task.FromResult(imagePath);
+    public async Task<string> Crop(CropSettings settings, string imagePath)
+    {
+        await Task.Yield();
+        return imagePath;
+    }
 }

@@ -114,6 +114,33 @@ public abstract class TesteDoApp : IAsyncLifetime
         return (ela, ele);
     }
 
+    /// <summary>A call to the server as that account, for what the partner does on their phone.</summary>
+    protected async Task<HttpResponseMessage> Envia(string email, HttpMethod metodo, string caminho, object corpo = null)
+    {
+        var pedido = new HttpRequestMessage(metodo, caminho) { Content = corpo == null ? null : JsonContent.Create(corpo) };
+        pedido.Headers.Authorization = new("Bearer", await Token(email));
+        var resposta = await Http.SendAsync(pedido);
+        resposta.EnsureSuccessStatusCode();
+        return resposta;
+    }
+
+    protected string CasalDe(string email) => Banco.Com(() => Banco.CasalDa(Banco.Pessoas.First(p => p.Email == email).Id).Id);
+
+    protected string PessoaDe(string email) => Banco.Com(() => Banco.Pessoas.First(p => p.Email == email).Id);
+
+    /// <summary>A goal of the couple made by that account on the server.</summary>
+    protected async Task<string> CriaMeta(string email, string objetivo, decimal total = 1000, decimal? deposito = null)
+    {
+        var resposta = await Envia(email, HttpMethod.Post, "/api/metas", new
+        {
+            Objetivo = objetivo, ValorTotal = total, ValorPoupar = 100, DiasLembrete = 30, DataLimite = DateTime.Now.AddDays(90)
+        });
+        var id = (await resposta.Content.ReadFromJsonAsync<JsonElement>()).GetProperty("data").GetString();
+        if (deposito != null)
+            await Envia(email, HttpMethod.Post, "/api/lancamento", new { MetasDoCasalId = id, Valor = deposito, Observacao = "depósito" });
+        return id;
+    }
+
     // ---- what a person does ----
 
     /// <summary>Logs in through LoginPage and waits for the home page.</summary>

@@ -25,7 +25,9 @@ public class ContaTests : TesteDoApp
         OneSignal.Logout();
         await Inicia();
         await EsperaPagina<MainPage>();
-        await Espera(() => OneSignal.ExternalId == sessao.User.PessoaId && OneSignal.User.Tags.GetValueOrDefault("first_name") == "Ana", "push registered on start");
+        // The new home page saves the session again meanwhile (deleting it first), so only what
+        // OnStart reads first, the user, is checked here.
+        await Espera(() => OneSignal.ExternalId == sessao.User.PessoaId && OneSignal.User.Emails.Contains(email), "push registered on start");
     }
 
     [Fact]

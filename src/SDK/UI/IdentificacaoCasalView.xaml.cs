@@ -47,7 +47,7 @@ public partial class IdentificacaoCasalView : ContentView
 		try
 		{
 			HapticFeedback.Default.Perform(HapticFeedbackType.Click);
-			await Microsoft.Maui.Controls.Application.Current.MainPage.DisplayAlert("Detalhes", _detalhes, "OK");
+			await Microsoft.Maui.Controls.Application.Current.MainPage.DisplayAlert("Detalhes", _viewModel.DetalhesRanking, "OK");
 		}
 		catch (Exception ex)
 		{
