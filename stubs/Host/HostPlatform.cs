@@ -6,6 +6,7 @@
 //   PAGE: the page shown    ALERT: title | message    SHEET: title | buttons    TOAST: text
 //   POPUP: a popup page     BROWSER: an address opened in the browser    WEB: a web view's address
 using System.Collections.Concurrent;
+using System.Globalization;
 using System.Reflection;
 using CommunityToolkit.Maui.Alerts;
 using Microsoft.Extensions.DependencyInjection;
@@ -55,6 +56,8 @@ public sealed class HostPlatform : IPlatformApplication
     void Boot()
     {
         Current = this;
+        // The phone of one of the app's (Brazilian) users: dates and money as pt-BR shows them.
+        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = CultureInfo.CurrentCulture = new CultureInfo("pt-BR");
         DispatcherProvider.SetCurrent(Ui);
         InstallEssentials();
         DependencyService.Register<IFontNamedSizeService, HostFontSizes>();
