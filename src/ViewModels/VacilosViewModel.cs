@@ -62,8 +62,8 @@ namespace Melnolix.ViewModels
             {
 
                 // Only the person who recorded the grievance may delete it. Anyone else gets an
-                // alert and nothing is removed.
-                if (Vacilos.FirstOrDefault(a=>a.Id == vaciloId).PessoaIdOrigem != App.GetUserContext().User.PessoaId)
+                // alert and nothing is removed. It can be in either list.
+                if (Vacilos.Concat(VacilosAntigos).FirstOrDefault(a=>a.Id == vaciloId).PessoaIdOrigem != App.GetUserContext().User.PessoaId)
                 {
                     await _dialogService.ShowAlertAsync("Não permitido", "Somente a pessoa quem criou, pode apagar.", "OK");
                     return;
