@@ -144,8 +144,8 @@ public sealed class HostPlatform : IPlatformApplication
     internal Task<string> Sheet(ActionSheetArguments args)
     {
         var buttons = args.Buttons.Where(b => b != null).ToList();
-        Write($"SHEET: {args.Title} | {string.Join(", ", buttons)}");
-        return Task.FromResult(SheetAnswers.TryDequeue(out var given) ? given : buttons.FirstOrDefault() ?? args.Cancel);
+        Write($"SHEET: {args.Title} | {string.Join(", ", new[] { args.Destruction }.Where(b => b != null).Concat(buttons))}");
+        return Task.FromResult(SheetAnswers.TryDequeue(out var given) ? given : buttons.FirstOrDefault() ?? args.Destruction ?? args.Cancel);
     }
 
     void InstallEssentials()
