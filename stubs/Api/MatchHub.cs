@@ -15,11 +15,26 @@ public class Partidas
     }
 
     public Dictionary<string, Jogador> Jogadores { get; } = new();
+
+    /// <summary>The hub's open connections.</summary>
+    public HashSet<string> Conexoes { get; } = new();
 }
 
 public class MatchHub(Partidas partidas, Banco banco) : Hub
 {
     public const int EscolhasPorJogador = 3;
+
+    public override Task OnConnectedAsync()
+    {
+        lock (partidas) partidas.Conexoes.Add(Context.ConnectionId);
+        return base.OnConnectedAsync();
+    }
+
+    public override Task OnDisconnectedAsync(Exception exception)
+    {
+        lock (partidas) partidas.Conexoes.Remove(Context.ConnectionId);
+        return base.OnDisconnectedAsync(exception);
+    }
 
     public async Task Connect(string clientId, string partnerId)
     {

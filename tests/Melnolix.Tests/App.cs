@@ -31,6 +31,8 @@ public static class Servidores
     public static async Task<string> Url() => (await _api.Value).Urls.First();
 
     public static async Task<Banco> Banco() => (await _api.Value).Services.GetRequiredService<Banco>();
+
+    public static async Task<Partidas> Partidas() => (await _api.Value).Services.GetRequiredService<Partidas>();
 }
 
 /// <summary>

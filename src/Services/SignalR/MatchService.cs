@@ -43,11 +43,14 @@ public class MatchService
         {
             OnPartnerConnected?.Invoke();
         });
-        // Closed fires once automatic reconnect gives up or the connection stops. The handler
-        // restarts after a second, and this includes stops made by Disconnect.
+        // Closed fires once automatic reconnect gives up or the connection stops. A connection lost
+        // with an error is restarted after a second; a stop made by Disconnect comes with no error
+        // and ends the connection.
         _connection.Closed += async (error) =>
         {
             OnConnectionStateChanged?.Invoke("Desconectado");
+            if (error == null)
+                return;
             await Task.Delay(1000);
             await _connection.StartAsync();
         };
