@@ -43,7 +43,7 @@ public partial class LoginPage : ContentPage
     private void lblEsqueciSenha_OnTapped(object? sender, TappedEventArgs e)
     {
         // The push is not awaited, so navigation errors are not observed here. Modal, as
-        // NavegadorWebView's "Fechar" closes it with PopModalAsync.
+        // NavegadorWebView closes itself with PopModalAsync.
         Shell.Current.Navigation.PushModalAsync(
             new NavegadorWebView("https://conta.example/Account/ForgotPassword"));
     }

@@ -29,22 +29,17 @@ namespace CommunityToolkit.Maui.Core
 
 namespace CommunityToolkit.Maui.Alerts
 {
-    public class Toast : IToast
+    /// <summary>A toast's text is handed to whoever listens to Shown (the host writes it out).</summary>
+    public class Toast(string text) : IToast
     {
-        /// <summary>Receives every toast shown; the host writes them out.</summary>
         public static event Action<string>? Shown;
 
-        public string Text { get; private init; } = "";
-        public ToastDuration Duration { get; private init; }
-        public double TextSize { get; private init; }
-
-        public static IToast Make(string message, ToastDuration duration, double textSize) =>
-            new Toast { Text = message, Duration = duration, TextSize = textSize };
+        public static IToast Make(string message, ToastDuration duration, double textSize) => new Toast(message);
 
         public Task Show(CancellationToken token = default)
         {
             token.ThrowIfCancellationRequested();
-            Shown?.Invoke(Text);
+            Shown?.Invoke(text);
             return Task.CompletedTask;
         }
     }
