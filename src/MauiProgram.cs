@@ -151,8 +151,8 @@ public static class MauiProgram
     {
         // Pages are singletons, so navigating back to a route reuses the same page instance and
         // its state.
-        // A new home page each time it is opened from the login, so a new login never shows the
-        // previous account's home.
+        // Uma home nova a cada vez que o login a abre, para que um novo login nunca mostre a home
+        // da conta anterior.
         mauiAppBuilder.Services.AddTransient<MainPage>();
         mauiAppBuilder.Services.AddSingleton<WishListPage>();
         mauiAppBuilder.Services.AddSingleton<PerfilCasalPage>();

@@ -80,7 +80,7 @@ public class MetasDoCasal : INotifyPropertyChanged
     /// </summary>
     public decimal PontosTotais => Lancamentos?.Sum(l => l.Pontos) ?? 0M;
     /// <summary>
-    /// Share of ValorTotal already saved, from 0 to 100: 250 saved of 1000 gives 25.
+    /// Parte do ValorTotal já poupada, de 0 a 100: 250 poupados de 1000 dão 25.
     /// </summary>
     public int PercentualAtingido => ValorTotal > 0 ? (int)(ValorPoupado * 100 / ValorTotal) : 0;
     public string Emoji => PercentualAtingido >= 100 ? "img_meta_concluida" : "img_meta_em_andamento";
