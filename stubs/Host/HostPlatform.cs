@@ -5,6 +5,7 @@
 // What a person would see is written out, one line each with a fixed prefix:
 //   PAGE: the page shown    ALERT: title | message    SHEET: title | buttons    TOAST: text
 //   POPUP: a popup page     BROWSER: an address opened in the browser    WEB: a web view's address
+//   SPEECH: text read aloud (its length)
 using System.Collections.Concurrent;
 using System.Globalization;
 using System.Reflection;
