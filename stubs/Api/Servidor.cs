@@ -21,7 +21,7 @@ public static class Servidor
         MapeiaContas(app, banco);
         MapeiaConteudo(app, banco);
         var comToken = app.MapGroup("").AddEndpointFilter(async (contexto, proximo) =>
-            Chamador(contexto.HttpContext, banco) == null ? Results.Unauthorized() : await proximo(contexto));
+            Eu(contexto.HttpContext, banco) == null ? Results.Unauthorized() : await proximo(contexto));
         MapeiaCasal(comToken, banco);
         MapeiaMetas(comToken, banco);
         MapeiaVacilosEElogios(comToken, banco);
@@ -31,14 +31,12 @@ public static class Servidor
     }
 
     /// <summary>The account of the bearer token sent, if it is known and not expired.</summary>
-    static Conta Chamador(HttpContext contexto, Banco banco)
+    static Conta Eu(HttpContext contexto, Banco banco)
     {
         var cabecalho = contexto.Request.Headers.Authorization.ToString();
         var token = cabecalho.StartsWith("Bearer ") ? cabecalho["Bearer ".Length..].Trim() : null;
         return banco.Com(() => banco.ContaDoToken(token));
     }
-
-    static Conta Eu(HttpContext contexto, Banco banco) => Chamador(contexto, banco);
 
     static IResult Tokens(Banco banco, Conta conta)
     {

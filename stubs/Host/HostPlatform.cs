@@ -19,8 +19,6 @@ namespace Melnolix.Host;
 
 public sealed class HostPlatform : IPlatformApplication
 {
-    public static HostPlatform? Current { get; private set; }
-
     public IServiceProvider Services { get; private set; } = null!;
     public IApplication Application { get; private set; } = null!;
     public Window Window { get; private set; } = null!;
@@ -56,7 +54,6 @@ public sealed class HostPlatform : IPlatformApplication
 
     void Boot()
     {
-        Current = this;
         // The phone of one of the app's (Brazilian) users: dates and money as pt-BR shows them.
         CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = CultureInfo.CurrentCulture = new CultureInfo("pt-BR");
         DispatcherProvider.SetCurrent(Ui);

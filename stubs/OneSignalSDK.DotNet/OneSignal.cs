@@ -1,5 +1,5 @@
 // Stand-in for OneSignalSDK.DotNet (push notifications are a service that can't be had here): it
-// records the app id, the logged-in external id, the e-mail and the tags; nothing is sent.
+// records the logged-in external id, the e-mails and the tags; nothing is sent.
 namespace OneSignalSDK.DotNet.Core.Debug
 {
     public enum LogLevel { ERROR }
@@ -13,10 +13,11 @@ namespace OneSignalSDK.DotNet
         public static NotificationsManager Notifications { get; } = new();
         public static UserManager User { get; } = new();
 
-        public static string? AppId { get; private set; }
         public static string? ExternalId { get; private set; }
 
-        public static void Initialize(string appId) => AppId = appId;
+        public static void Initialize(string appId)
+        {
+        }
 
         public static void Login(string externalId) => ExternalId = externalId;
 
@@ -35,13 +36,8 @@ namespace OneSignalSDK.DotNet
 
     public class NotificationsManager
     {
-        public bool PermissionRequested { get; private set; }
-
-        public Task<bool> RequestPermissionAsync(bool enableAlert)
-        {
-            PermissionRequested = true;
-            return Task.FromResult(enableAlert);
-        }
+        /// <summary>The person answers the prompt as the app asks.</summary>
+        public Task<bool> RequestPermissionAsync(bool enableAlert) => Task.FromResult(enableAlert);
     }
 
     public class UserManager
