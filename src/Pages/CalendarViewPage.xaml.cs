@@ -20,9 +20,8 @@ public partial class CalendarViewPage : ContentPage
         {
             _calendario = new DatePickerView(DateTime.Now);
             _calendario.OnDateChanged += (sender, data) => _calendarioViewModel.FiltraEventoCommand.Execute(data);
-            // Each load re-filters to today, so pulling to refresh or reopening the page resets
-            // the list to the current date, not the date last picked.
-            _calendarioViewModel.OnCalendarioLoaded += (o, e) => _calendarioViewModel.FiltraEventoCommand.Execute(DateTime.Now);
+            // Each load re-filters to the month the view shows.
+            _calendarioViewModel.OnCalendarioLoaded += (o, e) => _calendarioViewModel.FiltraEventoCommand.Execute(_calendario.SelectedDate);
             GriCalendario.Children.Add(_calendario);
         }
         catch (Exception e)

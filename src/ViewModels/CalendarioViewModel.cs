@@ -66,9 +66,8 @@ namespace Melnolix.ViewModels
             {
                 // Kept so RemoveItem can reapply the same month filter after reloading.
                 _dataSelecionadaFiltro = data;
-                // Matches on month alone, so events from the same month of other years are
-                // included. Throws if Eventos has not been loaded yet.
-                EventosFiltrados = Eventos.Where(a => a.DataDoEvento.Month == data.Month).ToList();
+                // Matches on month and year. Throws if Eventos has not been loaded yet.
+                EventosFiltrados = Eventos.Where(a => a.DataDoEvento.Month == data.Month && a.DataDoEvento.Year == data.Year).ToList();
             }
 
             catch (Exception ex)
@@ -131,8 +130,8 @@ namespace Melnolix.ViewModels
                 await this.LoadCalendario();
 
                 // The filtered list is rebuilt by hand because LoadCalendario refreshes only
-                // Eventos. With no prior filter, the default DateTime gives month 1.
-                EventosFiltrados = Eventos.Where(a => a.DataDoEvento.Month == _dataSelecionadaFiltro.Month).ToList();
+                // Eventos. With no prior filter, the default DateTime gives month 1 of year 1.
+                EventosFiltrados = Eventos.Where(a => a.DataDoEvento.Month == _dataSelecionadaFiltro.Month && a.DataDoEvento.Year == _dataSelecionadaFiltro.Year).ToList();
             }
             catch (Exception ex)
             {

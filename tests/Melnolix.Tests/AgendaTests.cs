@@ -122,6 +122,7 @@ public class AgendaTests : TesteDoApp
         var hoje = DateTime.Today;
         await Envia(ele, HttpMethod.Post, "/Calendario/calendario", new { Titulo = "Aniversário", DataDoEvento = hoje });
         await Envia(ela, HttpMethod.Post, "/Calendario/calendario", new { Titulo = "Viagem", DataDoEvento = hoje.AddMonths(1) });
+        await Envia(ele, HttpMethod.Post, "/Calendario/calendario", new { Titulo = "Ano que vem", DataDoEvento = hoje.AddYears(1) });
         await Entra(ela);
         var pagina = await AbreCalendario();
         await Espera(() => Eventos(pagina)?.SequenceEqual(["Aniversário"]) == true, "this month's events");
@@ -142,12 +143,13 @@ public class AgendaTests : TesteDoApp
         await Entra(ela);
         var pagina = await AbreCalendario();
         await Espera(() => Eventos(pagina) != null, "calendar loaded");
+        await Ui(() => Clica(Botao(pagina, " > ")));
         await Ui(() => Toca(Todos<BannerDivisorView>(pagina)[0]));
         await EsperaPagina<CalendarioCriarRegistroPage>();
 
         await Ui(() => Clica(Botao(App.CurrentPage, "Criar")));
         await Espera(() => Todos<Label>(App.CurrentPage).Any(l => l.Text == "Preencha todos os campos"), "missing title");
-        var dia = DateTime.Today.AddDays(DateTime.Today.Day < 28 ? 1 : 0);
+        var dia = DateTime.Today.AddMonths(1);
         await Ui(() =>
         {
             Digita(Todos<EntryView>(App.CurrentPage)[0], "Jantar especial");
@@ -155,7 +157,7 @@ public class AgendaTests : TesteDoApp
             Clica(Botao(App.CurrentPage, "Criar"));
         });
         await EsperaPagina<CalendarViewPage>();
-        await Espera(() => Eventos(pagina)?.SequenceEqual(["Jantar especial"]) == true, "event listed");
+        await Espera(() => Eventos(pagina)?.SequenceEqual(["Jantar especial"]) == true, "event listed in the month shown");
 
         var doParceiro = await Http.SendAsync(new HttpRequestMessage(HttpMethod.Get, $"Calendario/calendario/{CasalDe(ele)}") { Headers = { Authorization = new("Bearer", await Token(ele)) } });
         var eventos = await doParceiro.Content.ReadFromJsonAsync<List<CalendarioItem>>();
@@ -167,12 +169,13 @@ public class AgendaTests : TesteDoApp
     {
         var (ela, _) = await CasalPareado();
         await Envia(ela, HttpMethod.Post, "/Calendario/calendario", new { Titulo = "Aniversário", DataDoEvento = DateTime.Today });
+        await Envia(ela, HttpMethod.Post, "/Calendario/calendario", new { Titulo = "Ano que vem", DataDoEvento = DateTime.Today.AddYears(1) });
         await Entra(ela);
         var pagina = await AbreCalendario();
         await Espera(() => Eventos(pagina)?.Count == 1, "event");
         await Ui(() => Desliza(Cartao(Todos<CollectionView>(pagina)[0], ((CalendarioViewModel)pagina.BindingContext).EventosFiltrados[0])));
         await EsperaLinha("ALERT: Apagar | Deseja realmente remover este registro?");
         await Espera(() => Eventos(pagina)?.Count == 0, "event gone");
-        Assert.Empty(Banco.Com(() => Banco.Calendario.Where(c => c.CasalId == CasalDe(ela)).ToList()));
+        Assert.Equal(["Ano que vem"], Banco.Com(() => Banco.Calendario.Where(c => c.CasalId == CasalDe(ela)).Select(c => c.Titulo).ToList()));
     }
 }
