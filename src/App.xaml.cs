@@ -57,7 +57,8 @@ public partial class App : Application
         {
             // If no session service is registered, the ?. makes the awaited task null and await
             // throws; the catch below reports that to Sentry instead of crashing the app.
-            UsuarioLogado = await ServicesProvider.GetService<IControleSessaoUsuario>()?.ObtemSessaoUsuarioAsync();
+            var sessao = await ServicesProvider.GetService<IControleSessaoUsuario>()?.ObtemSessaoUsuarioAsync();
+            UsuarioLogado ??= sessao;
             await ServicesProvider.GetService<Push.IPushService>().RegisterUser(UsuarioLogado.User.PessoaId);
         }
         catch (Exception exc)

@@ -50,9 +50,7 @@ public partial class MainPageViewModel : BaseViewModel, IDisposable
                 // Only a loaded session replaces the current one; a failed call keeps it.
                 App.UsuarioLogado = loggedUser.Result;
 
-                // Not awaited, so the following refreshes may run before the session write
-                // finishes.
-                _controladorDeSessao.SalvaSessaoAsync(loggedUser.Result.User, loggedUser.Result.Casal);
+                await _controladorDeSessao.SalvaSessaoAsync(loggedUser.Result.User, loggedUser.Result.Casal);
             }
 
             // These child refreshes are started without awaiting, so IsBusy goes false before they

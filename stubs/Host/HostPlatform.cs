@@ -65,8 +65,10 @@ public sealed class HostPlatform : IPlatformApplication
         var mauiApp = MauiProgram.CreateMauiApp();
         Services = mauiApp.Services;
         IPlatformApplication.Current = this;
-        // A new process starts with no cached provider; the host may start the app more than once.
+        // A new process starts with no cached provider and no session in memory; the host may start
+        // the app more than once.
         Provider.ServicesProvider.Reset();
+        App.UsuarioLogado = null;
 
         var context = new MauiContext(new HostServices(Services, this));
         Application = Services.GetRequiredService<IApplication>();

@@ -168,8 +168,8 @@ public abstract class TesteDoApp : IAsyncLifetime
     }
 
     /// <summary>
-    /// The session the app keeps in SQLite, once complete: the home page saves it again without
-    /// waiting, deleting the old rows first.
+    /// The session the app keeps in SQLite, once complete: the home page saves it again, deleting
+    /// the old rows first.
     /// </summary>
     protected async Task<MeModel> SessaoSalva()
     {

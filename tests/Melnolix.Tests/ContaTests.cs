@@ -12,22 +12,30 @@ public class ContaTests : TesteDoApp
     [Fact]
     public async Task Login_guarda_tokens_e_sessao_e_o_proximo_inicio_abre_a_home_com_o_push_registrado()
     {
-        var email = await CriaConta("Ana");
+        var (email, _) = await CasalPareado();
         await Entra(email);
 
         Assert.True(Preferences.Default.Get("pula_login", false));
         Assert.False(string.IsNullOrEmpty(await SecureStorage.Default.GetAsync("access_token")));
-        // The home page saves the session again without waiting; read it once that write is done.
         var sessao = await SessaoSalva();
         Assert.Equal(email, sessao.User.email);
-        Assert.Equal("Ana", sessao.Casal.Pessoa1.Nome);
+        Assert.Equal(("Ana", "Bruno"), (sessao.Casal.Pessoa1.Nome, sessao.Casal.Pessoa2.Nome));
 
         OneSignal.Logout();
         await Inicia();
         await EsperaPagina<MainPage>();
-        // The new home page saves the session again meanwhile (deleting it first), so only what
-        // OnStart reads first, the user, is checked here.
         await Espera(() => OneSignal.ExternalId == sessao.User.PessoaId && OneSignal.User.Emails.Contains(email), "push registered on start");
+
+        // The restarted app keeps the couple: the partner's tabs open and "Meu Amor" shows him.
+        await Espera(() => Todos<Label>(Pagina<MainPage>()).Any(l => l.Text == "Olá,\nAna e Bruno"), "home loaded");
+        await Ui(() => Toca(Todos<TabbarView>(Pagina<MainPage>())[0].FindByName<Image>("tabMetas")));
+        await EsperaPagina<MetasCasalPage>();
+        await Ui(() => App.Window.Page.Navigation.PopAsync());
+        await EsperaPagina<MainPage>();
+        await Ui(() => Toca(Todos<IdentificacaoCasalView>(Pagina<MainPage>())[0]));
+        await EsperaPagina<PerfilCasalPage>();
+        await Ui(() => Clica(Botao(Pagina<PerfilCasalPage>(), "Meu Amor")));
+        Assert.Contains("Bruno", await Ui(() => Todos<Label>(Pagina<PerfilCasalPage>()).Where(l => l.IsVisible).Select(l => l.Text).ToList()));
     }
 
     [Fact]
