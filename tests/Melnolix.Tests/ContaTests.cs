@@ -232,12 +232,16 @@ public class ContaTests : TesteDoApp
         var email = await CriaConta("Ana");
         await Entra(email);
         var antigo = await SecureStorage.Default.GetAsync("access_token");
+        // Bruno pairs meanwhile: the home shows him only if the refused call is sent again and ends with its data.
+        var codigo = Banco.Com(() => Banco.Pessoas.First(p => p.Email == email).CodigoPareamento);
+        await Envia(await CriaConta("Bruno"), HttpMethod.Post, "casal/conexao", new { CodigoPareamento = codigo });
 
         Banco.Com(() => Banco.Tokens.Remove(antigo));
         await Ui(() => Todos<RefreshView>(Pagina<MainPage>())[0].IsRefreshing = true);
         await Espera(() => SecureStorage.Default.GetAsync("access_token").Result != antigo, "tokens renewed");
         var novo = await SecureStorage.Default.GetAsync("access_token");
         Assert.NotNull(Banco.Com(() => Banco.ContaDoToken(novo)));
+        await Espera(() => Todos<IdentificacaoCasalView>(Pagina<MainPage>())[0].FindByName<Label>("lblNomeCasal").Text == "Olá,\nAna e Bruno", "home loaded after one pull");
 
         Banco.Com(() => { Banco.Tokens.Clear(); Banco.TokensDeRenovacao.Clear(); return 0; });
         await Espera(() => !Todos<RefreshView>(Pagina<MainPage>())[0].IsRefreshing, "refresh done");

@@ -35,10 +35,11 @@ namespace Melnolix.Services.Base
                     try
                     {
                         SentrySdk.CaptureMessage("Renovando token via Polly!", SentryLevel.Info);
-                        // A successful renewal returns early so the next attempt goes out; with
-                        // two retries the request is sent at most three times for 401s.
+                        // A successful renewal returns early so the next attempt goes out with the
+                        // renewed token; with two retries the request is sent at most three times for 401s.
                         if(await ServicesProvider.GetService<ILoginProfileRenewer>().Renew())
                         {
+                            httpClient.DefaultRequestHeaders.Authorization = GetAuthorization();
                             SentrySdk.CaptureMessage(@"Token renovado com sucesso via resiliencia Polly", SentryLevel.Info);
                             return;
                         }
