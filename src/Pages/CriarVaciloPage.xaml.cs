@@ -19,6 +19,14 @@ public partial class CriarVaciloPage : ContentPage
         ConfigurePicker();
     }
 
+    protected override void OnNavigatedTo(NavigatedToEventArgs args)
+    {
+        base.OnNavigatedTo(args);
+        // A página é uma só: um vacilo novo (sem sentimento) abre sem o sentimento do anterior.
+        if (_viewModel.NovoVacilo.ComoMeSenti == 0)
+            sentimentoPicker.SelectedItem = null;
+    }
+
     void ConfigurePicker()
     {
         // The picker shows enum names as strings, so the handler must map the chosen name back to

@@ -171,9 +171,11 @@ public partial class MatchGame : ContentPage
     {
         try
         {
-            // With SelectionMode Single, the tapped item arrives as CurrentSelection[0]; it is
-            // never cleared, so tapping the same item again may raise no event. An empty selection
-            // throws and is only logged.
+            // With SelectionMode Single, the tapped item arrives as CurrentSelection[0]; the
+            // selection is cleared at the end, so tapping the same item again raises the event.
+            // Clearing raises an empty selection, which is ignored.
+            if (e.CurrentSelection.Count == 0)
+                return;
             var logica = e.CurrentSelection[0] as ItemSelectedModel;
             // Once three items are selected, further taps can only deselect, which caps the choice
             // at three.
@@ -188,6 +190,10 @@ public partial class MatchGame : ContentPage
         catch (Exception exception)
         {
             SentrySdk.CaptureException(exception);
+        }
+        finally
+        {
+            ((CollectionView)sender!).SelectedItem = null;
         }
     }
 

@@ -102,6 +102,7 @@ namespace Melnolix.ViewModels
 
                 // A fresh instance clears the bound form fields for the next entry.
                 NovoCalendario = new CalendarioItem();
+                ErrorMessage = "";
 
                 await this.LoadCalendario();
 

@@ -101,6 +101,7 @@ namespace Melnolix.ViewModels
                 }
                 // Reset before reloading so the form is empty when navigation returns.
                 NovoElogio = new Elogio();
+                ErrorMessage = "";
 
                 await CarregaElogios();
 

@@ -118,6 +118,7 @@ public partial class MetasDoCasalViewModel : BaseViewModel
             // the current time rather than the type default.
             NovaMetaDoCasal = new MetasDoCasal();
             NovaMetaDoCasal.DataLimite = DateTime.Now;
+            ErrorMessage = "";
 
 
             // The reload runs before navigating back, so the previous page already shows the new

@@ -111,6 +111,7 @@ namespace Melnolix.ViewModels
                 // Replaces the form object after a successful save, so the next entry starts
                 // blank.
                 NovoVacilo = new Vacilo();
+                ErrorMessage = "";
                 await RefreshVacilos();
                 await Shell.Current.GoToAsync("..");
             }

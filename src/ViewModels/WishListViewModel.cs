@@ -82,6 +82,7 @@ namespace Melnolix.ViewModels
                 // On a false result the page stays open without setting ErrorMessage.
                 if (result)
                 {
+                    ErrorMessage = "";
                     await Refresh();
                     await Shell.Current.GoToAsync("..");
                 }

@@ -68,6 +68,9 @@ public class AgendaTests : TesteDoApp
         Preenche("Livro", "https://loja.example/livro");
         await EsperaPagina<WishListPage>();
         await Espera(() => Itens()?.SingleOrDefault()?.Descricao == "Livro", "item listed");
+        await Ui(() => Toca(Todos<BannerDivisorView>(App.CurrentPage)[0]));
+        await EsperaPagina<AddWishItemPage>();
+        Assert.False(await Ui(() => Todos<Label>(App.CurrentPage).Any(l => l.Text == "Insira um link válido.")));
 
         // What the partner's "Meu Amor" list asks for.
         var doMeuAmor = await Http.GetFromJsonAsync<List<WishItem>>($"/api/wish/{PessoaDe(ela)}");
@@ -158,6 +161,9 @@ public class AgendaTests : TesteDoApp
         });
         await EsperaPagina<CalendarViewPage>();
         await Espera(() => Eventos(pagina)?.SequenceEqual(["Jantar especial"]) == true, "event listed in the month shown");
+        await Ui(() => Toca(Todos<BannerDivisorView>(pagina)[0]));
+        await EsperaPagina<CalendarioCriarRegistroPage>();
+        Assert.False(await Ui(() => Todos<Label>(App.CurrentPage).Any(l => l.Text == "Preencha todos os campos")));
 
         var doParceiro = await Http.SendAsync(new HttpRequestMessage(HttpMethod.Get, $"Calendario/calendario/{CasalDe(ele)}") { Headers = { Authorization = new("Bearer", await Token(ele)) } });
         var eventos = await doParceiro.Content.ReadFromJsonAsync<List<CalendarioItem>>();

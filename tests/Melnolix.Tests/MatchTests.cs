@@ -38,7 +38,8 @@ public class MatchTests : TesteDoApp
         await Ui(() =>
         {
             var grade = Todos<CollectionView>(jogo)[0];
-            foreach (var opcao in new[] { "Jantar fora", "Cinema", "Piquenique", "Noite de jogos" })
+            // A second tap on the last-tapped option unpicks it; a fourth pick is refused.
+            foreach (var opcao in new[] { "Jantar fora", "Cinema", "Noite de jogos", "Noite de jogos", "Piquenique", "Viagem curta" })
                 grade.SelectedItem = jogo.Items.First(i => i.Texto == opcao);
         });
         Assert.Equal(["Jantar fora", "Cinema", "Piquenique"], jogo.Items.Where(i => i.IsSelected).Select(i => i.Texto));

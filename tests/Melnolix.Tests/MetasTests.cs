@@ -70,6 +70,8 @@ public class MetasTests : TesteDoApp
         await EsperaLinha("ALERT: Aviso | Confirma a criação da meta?");
         await EsperaPagina<MetasCasalPage>();
         await Espera(() => Objetivos().SequenceEqual(["Casa nova"]), "new goal listed");
+        await AbreDetalhe("Casa nova");
+        Assert.False(await Ui(() => Todos<Label>(App.CurrentPage).Any(l => l.Text == "DataLimite deve ser uma data futura.")));
 
         var meta = Banco.Com(() => Banco.Metas.Single(m => m.CasalId == CasalDe(ele)));
         Assert.Equal((5000m, 500m, 30, DateTime.Today.AddMonths(6)), (meta.ValorTotal, meta.ValorPoupar, meta.DiasLembrete, meta.DataLimite));

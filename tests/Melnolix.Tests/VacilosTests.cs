@@ -85,6 +85,7 @@ public class VacilosTests : TesteDoApp
         var pontos = await Ui(() => new[] { CartaoDe(antigos, "Primeiro"), CartaoDe(recentes, "Segundo"), CartaoDe(recentes, "Terceiro") }
             .Select(c => Todos<Label>(c).Last()).Select(l => (l.Text, l.TextColor.ToArgbHex())).ToList());
         Assert.Equal([("-150 pts", "#FF4646"), ("+20 pts", Colors.LightGreen.ToArgbHex()), ("0 pts", "#FFFFFF")], pontos);
+        Assert.Equal(["#7D20A0", "#56166E"], await Ui(() => new[] { "Segundo", "Terceiro" }.Select(t => Todos<Frame>(CartaoDe(recentes, t))[0].BackgroundColor.ToArgbHex()).ToList()));
         Assert.Contains("Concluído", await Ui(() => Todos<Label>(CartaoDe(recentes, "Segundo"))[3].FormattedText.ToString()));
     }
 
@@ -118,6 +119,21 @@ public class VacilosTests : TesteDoApp
         var vacilo = Banco.Com(() => Banco.Vacilos.Single(v => v.CasalId == CasalDe(ele)));
         Assert.Equal(("Esqueceu o aniversário", "Nem uma mensagem", 3, PessoaDe(ela), PessoaDe(ele)),
             (vacilo.Titulo, vacilo.DescricaoVacilo, vacilo.ComoMeSenti, vacilo.PessoaIdOrigem, vacilo.PessoaIdDestino));
+
+        // Opened again, the form shows no feeling and no error, and a second report is sent.
+        await Ui(() => Toca(Todos<View>(App.CurrentPage).First(v => v.GestureRecognizers.Count > 0)));
+        await EsperaPagina<CriarVaciloPage>();
+        Assert.Equal((null, false), await Ui(() => (Pagina<CriarVaciloPage>().FindByName<PickerItemsView>("sentimentoPicker").SelectedItem,
+            Todos<Label>(App.CurrentPage).Any(l => l.Text == "Preencha todos os campos"))));
+        await Ui(() =>
+        {
+            var pagina = Pagina<CriarVaciloPage>();
+            Digita(Todos<EntryView>(pagina)[0], "De novo");
+            Todos<Editor>(pagina)[0].Text = "Outra vez";
+            pagina.FindByName<PickerItemsView>("sentimentoPicker").SelectedItem = "Decepção";
+            Clica(Botao(pagina, "Enviar vacilo"));
+        });
+        await Vacilos(2);
     }
 
     [Fact]
@@ -261,6 +277,9 @@ public class VacilosTests : TesteDoApp
             Clica(Botao(App.CurrentPage, "Enviar elogio"));
         });
         await Elogios(1);
+        await Ui(() => Toca(Todos<View>(App.CurrentPage).First(v => v.GestureRecognizers.Count > 0)));
+        await EsperaPagina<CrairElogioPage>();
+        Assert.False(await Ui(() => Todos<Label>(App.CurrentPage).Any(l => l.Text == "Preencha todos os campos")));
         var elogio = Banco.Com(() => Banco.Elogios.Single(e => e.CasalId == CasalDe(ele)));
         Assert.Equal(("Cuidou de mim", "Quando fiquei doente", PessoaDe(ela), PessoaDe(ele)), (elogio.Titulo, elogio.Descricao, elogio.PessoaIdOrigem, elogio.PessoaIdDestino));
     }
@@ -270,13 +289,13 @@ public class VacilosTests : TesteDoApp
     {
         var (ela, ele) = await CasalPareado();
         await CriaElogio(ele, "O jantar");
+        Banco.Com(() => Banco.Elogios.Single(e => e.CasalId == CasalDe(ela)).DataCadastro = new DateTime(2026, 12, 1, 21, 19, 0));
         await Entra(ela);
         await AbreCaixinha("elogios");
         var pagina = await Elogios(1);
         await Ui(() => Toca(Cartao(Todos<CollectionView>(pagina)[0], ((ElogioViewModel)pagina.BindingContext).Elogios[0])));
         await EsperaPagina<ElogioDetalhePage>();
-        var data = Banco.Com(() => Banco.Elogios.Single(e => e.CasalId == CasalDe(ela)).DataCadastro);
-        Assert.Equal(("O jantar", "Obrigado por O jantar", data.ToString("dd/MM/yyyy hh:mm")), await Ui(() =>
+        Assert.Equal(("O jantar", "Obrigado por O jantar", "01/12/2026 21:19"), await Ui(() =>
             (App.CurrentPage.FindByName<Label>("lblTitulo").Text, App.CurrentPage.FindByName<Label>("lblDescricao").Text, App.CurrentPage.FindByName<Label>("lblData").Text)));
     }
 

@@ -33,8 +33,7 @@ public partial class ElogioDetalhePage : ContentPage
             imgPerfil.ImageSource = ElogioSelecionado.UrlFotoPessoaOrigem;
             lblTitulo.Text = ElogioSelecionado.Titulo;
             lblDescricao.Text = ElogioSelecionado.Descricao;
-            // "hh" is a 12-hour clock with no AM/PM marker, so 14:30 prints as 02:30.
-            lblData.Text = ElogioSelecionado.DataCadastro.ToString("dd/MM/yyyy hh:mm");
+            lblData.Text = ElogioSelecionado.DataCadastro.ToString("dd/MM/yyyy HH:mm");
         }
         catch (Exception ex)
         {

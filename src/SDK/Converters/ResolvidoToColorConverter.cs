@@ -17,9 +17,7 @@ public class ResolvidoToColorConverter : IValueConverter
 
         if (item.IsExpired)
             return emAndamento;
-        // Here a resolved lapse gets the in-progress shade and an unresolved one the resolved
-        // shade.
-        return item.Resolvido ? Color.FromArgb(emAndamento) : Color.FromArgb(resolvido);
+        return item.Resolvido ? Color.FromArgb(resolvido) : Color.FromArgb(emAndamento);
 
 
     }
