@@ -79,7 +79,7 @@ public static class MauiProgram
 
     public static MauiAppBuilder RegisterServices(this MauiAppBuilder builder)
     {
-        string ApiEndPoint = App.GetApiUrl();
+        string ApiEndPoint = "https://dev-api.example";
 
         // Named client: services must ask the factory for "httpMelnolix" by this exact name, or
         // they get an unconfigured client with no base address.

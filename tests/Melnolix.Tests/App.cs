@@ -71,7 +71,12 @@ public abstract class TesteDoApp : IAsyncLifetime
 
     protected Task Ui(Action work) => Ui(() => { work(); return true; });
 
-    protected Task Espera(Func<bool> condicao, string oQue, int segundos = 30) => App.WaitUntil(condicao, segundos, oQue);
+    /// <summary>Waits until the condition holds; a condition that throws (what it looks for is not there yet) is not met yet.</summary>
+    protected Task Espera(Func<bool> condicao, string oQue, int segundos = 30) => App.WaitUntil(() =>
+    {
+        try { return condicao(); }
+        catch (Exception) { return false; }
+    }, segundos, oQue);
 
     protected Task EsperaPagina<T>() where T : Page => Espera(() => App.CurrentPage is T, typeof(T).Name);
 

@@ -47,8 +47,9 @@ public class MatchTests : TesteDoApp
         await Ui(() => Clica(jogo.FindByName<Button>("btnFinalizar")));
         foreach (var opcao in new[] { "Cinema", "Piquenique", "Viagem curta" })
             await bruno.SelectItem(PessoaDe(ele), opcao);
-        await EsperaLinha("ALERT: Resultado | Deu o Match: Cinema, Piquenique");
-        Assert.Equal(["Cinema", "Piquenique"], resultadoDele);
+        // The app sends its picks at once, so the server may list the common ones in either order.
+        await Espera(() => resultadoDele != null && App.Output.Any(l => l is "ALERT: Resultado | Deu o Match: Cinema, Piquenique" or "ALERT: Resultado | Deu o Match: Piquenique, Cinema"), "the match");
+        Assert.Equal(["Cinema", "Piquenique"], resultadoDele.Order());
 
         // Another round with nothing in common.
         await Ui(() => Clica(jogo.FindByName<Button>("btnFinalizar")));

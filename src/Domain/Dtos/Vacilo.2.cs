@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Globalization;
+using SQLite;
 
 namespace Melnolix.Domain.Dtos
 {
@@ -12,10 +13,17 @@ namespace Melnolix.Domain.Dtos
     {
         private bool _resolvido;
 
+        [NotNull]
+        [Column("pessoaIdOrigem")]
         public string PessoaIdOrigem { get; set; }
+        [NotNull]
+        [Column("pessoaIdDestino")]
         public string PessoaIdDestino { get; set; }
         public string CasalId { get; set; }
+        [Obsolete("O titulo não é mais utilizado no projeto")]
+        [Column("titulo")]
         public string Titulo { get; set; }
+        [Column("descricaoVacilo")]
         public string DescricaoVacilo { get; set; }
         public bool Resolvido
         {
@@ -26,9 +34,14 @@ namespace Melnolix.Domain.Dtos
                 OnPropertyChanged(nameof(Resolvido));
             }
         }
+        [Column("comoMeSenti")]
         public int ComoMeSenti { get; set; }
         public DateTime DataExpiracaoVacilo { get; set; }
+        [PrimaryKey, AutoIncrement]
+        [Column("id")]
         public string Id { get; set; }
+        [NotNull]
+        [Column("dataCadastro")]
         public DateTime DataCadastro { get; set; }
 
         /// <summary>
@@ -54,6 +67,7 @@ namespace Melnolix.Domain.Dtos
             }
         }
 
+        [Ignore]
         public string UrlFotoPessoaOrigem
         {
             get
