@@ -71,7 +71,10 @@ public abstract class TesteDoApp : IAsyncLifetime
 
     protected Task Ui(Action work) => Ui(() => { work(); return true; });
 
-    /// <summary>Waits until the condition holds; a condition that throws (what it looks for is not there yet) is not met yet.</summary>
+    /// <summary>
+    /// Waits until the condition holds; a condition that throws (what it looks for is not there
+    /// yet) is not met yet.
+    /// </summary>
     protected Task Espera(Func<bool> condicao, string oQue, int segundos = 30) => App.WaitUntil(() =>
     {
         try { return condicao(); }
@@ -83,6 +86,9 @@ public abstract class TesteDoApp : IAsyncLifetime
     protected Task EsperaLinha(string linha, int segundos = 30) => Espera(() => App.Output.Contains(linha), linha, segundos);
 
     protected T Pagina<T>() where T : Page => (T)App.CurrentPage;
+
+    /// <summary>The home page's greeting ("Olá," and the couple's names).</summary>
+    protected Label Saudacao() => Todos<SDK.UI.IdentificacaoCasalView>(Pagina<MainPage>())[0].FindByName<Label>("lblNomeCasal");
 
     // ---- accounts on the server ----
 

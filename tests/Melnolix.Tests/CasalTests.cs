@@ -8,8 +8,6 @@ namespace Melnolix.Tests;
 /// <summary>Jobs 9–17: home, couple pairing, profiles, photo, timeline.</summary>
 public class CasalTests : TesteDoApp
 {
-    Label Saudacao() => Todos<IdentificacaoCasalView>(Pagina<MainPage>())[0].FindByName<Label>("lblNomeCasal");
-
     [Fact]
     public async Task Home_mostra_o_casal_pontos_artigos_metas_e_parceiros_e_atualiza_ao_puxar()
     {

@@ -27,13 +27,12 @@ public class ContaTests : TesteDoApp
         await Espera(() => OneSignal.ExternalId == sessao.User.PessoaId && OneSignal.User.Emails.Contains(email), "push registered on start");
 
         // The restarted app keeps the couple: the partner's tabs open and "Meu Amor" shows him.
-        await Espera(() => Todos<Label>(Pagina<MainPage>()).Any(l => l.Text == "Olá,\nAna e Bruno"), "home loaded");
+        await Espera(() => Saudacao().Text == "Olá,\nAna e Bruno", "home loaded");
         await Ui(() => Toca(Todos<TabbarView>(Pagina<MainPage>())[0].FindByName<Image>("tabMetas")));
         await EsperaPagina<MetasCasalPage>();
         await Ui(() => App.Window.Page.Navigation.PopAsync());
         await EsperaPagina<MainPage>();
-        await Ui(() => Toca(Todos<IdentificacaoCasalView>(Pagina<MainPage>())[0]));
-        await EsperaPagina<PerfilCasalPage>();
+        await AbrePerfil();
         await Ui(() => Clica(Botao(Pagina<PerfilCasalPage>(), "Meu Amor")));
         Assert.Contains("Bruno", await Ui(() => Todos<Label>(Pagina<PerfilCasalPage>()).Where(l => l.IsVisible).Select(l => l.Text).ToList()));
     }
@@ -232,7 +231,8 @@ public class ContaTests : TesteDoApp
         var email = await CriaConta("Ana");
         await Entra(email);
         var antigo = await SecureStorage.Default.GetAsync("access_token");
-        // Bruno pairs meanwhile: the home shows him only if the refused call is sent again and ends with its data.
+        // Bruno pairs meanwhile: the home shows him only if the refused call is sent again and
+        // ends with its data.
         var codigo = Banco.Com(() => Banco.Pessoas.First(p => p.Email == email).CodigoPareamento);
         await Envia(await CriaConta("Bruno"), HttpMethod.Post, "casal/conexao", new { CodigoPareamento = codigo });
 
@@ -241,7 +241,7 @@ public class ContaTests : TesteDoApp
         await Espera(() => SecureStorage.Default.GetAsync("access_token").Result != antigo, "tokens renewed");
         var novo = await SecureStorage.Default.GetAsync("access_token");
         Assert.NotNull(Banco.Com(() => Banco.ContaDoToken(novo)));
-        await Espera(() => Todos<IdentificacaoCasalView>(Pagina<MainPage>())[0].FindByName<Label>("lblNomeCasal").Text == "Olá,\nAna e Bruno", "home loaded after one pull");
+        await Espera(() => Saudacao().Text == "Olá,\nAna e Bruno", "home loaded after one pull");
 
         Banco.Com(() => { Banco.Tokens.Clear(); Banco.TokensDeRenovacao.Clear(); return 0; });
         await Espera(() => !Todos<RefreshView>(Pagina<MainPage>())[0].IsRefreshing, "refresh done");

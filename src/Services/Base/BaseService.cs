@@ -36,7 +36,8 @@ namespace Melnolix.Services.Base
                     {
                         SentrySdk.CaptureMessage("Renovando token via Polly!", SentryLevel.Info);
                         // A successful renewal returns early so the next attempt goes out with the
-                        // renewed token; with two retries the request is sent at most three times for 401s.
+                        // renewed token; with two retries the request is sent at most three times
+                        // for 401s.
                         if(await ServicesProvider.GetService<ILoginProfileRenewer>().Renew())
                         {
                             httpClient.DefaultRequestHeaders.Authorization = GetAuthorization();
