@@ -22,7 +22,8 @@ public partial class CriarVaciloPage : ContentPage
     protected override void OnNavigatedTo(NavigatedToEventArgs args)
     {
         base.OnNavigatedTo(args);
-        // A página é uma só: um vacilo novo (sem sentimento) abre sem o sentimento do anterior.
+        // The page is a single instance: a new slip-up (no feeling yet) opens without the
+        // previous one's feeling.
         if (_viewModel.NovoVacilo.ComoMeSenti == 0)
             sentimentoPicker.SelectedItem = null;
     }
