@@ -198,6 +198,7 @@ public class CasalTests : TesteDoApp
     {
         var (ela, ele) = await CasalPareado();
         await CriaMeta(ela, "Viagem");
+        Banco.Com(() => Banco.Timeline.Single(t => t.Observacao == "Viagem").DataCadastro = new DateTime(2026, 12, 1, 21, 19, 0));
         await Envia(ele, HttpMethod.Post, "/api/vacilo", new { Titulo = "Esqueci o jantar", DescricaoVacilo = "Cheguei tarde", ComoMeSenti = 1 });
         await Entra(ela);
         await Ui(() => Toca(Todos<IdentificacaoCasalView>(Pagina<MainPage>())[0]));
@@ -208,6 +209,7 @@ public class CasalTests : TesteDoApp
         await Espera(() => ((TimelineViewModel)linha.BindingContext).TimelineItems?.Count == 2, "timeline");
         var itens = await Ui(() => ((TimelineViewModel)linha.BindingContext).TimelineItems.Select(i => (i.PessoaNome, i.Observacao)).ToList());
         Assert.Equal([("Bruno", "Esqueci o jantar"), ("Ana", "Viagem")], itens);
+        Assert.Equal("01/dez. 21:19", await Ui(() => Todos<Label>(Cartao(Todos<CollectionView>(linha)[0], ((TimelineViewModel)linha.BindingContext).TimelineItems[1]))[0].Text));
         Assert.True(await Ui(() => linha.IsVisible && ((VisualElement)linha.Parent).IsVisible));
     }
 }
