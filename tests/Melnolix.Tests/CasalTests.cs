@@ -198,7 +198,7 @@ public class CasalTests : TesteDoApp
     {
         var (ela, ele) = await CasalPareado();
         await CriaMeta(ela, "Viagem");
-        Banco.Com(() => Banco.Timeline.Single(t => t.Observacao == "Viagem").DataCadastro = new DateTime(2026, 12, 1, 21, 19, 0));
+        Banco.Com(() => Banco.Timeline.Single(t => t.CasalId == CasalDe(ela)).DataCadastro = new DateTime(2026, 12, 1, 21, 19, 0));
         await Envia(ele, HttpMethod.Post, "/api/vacilo", new { Titulo = "Esqueci o jantar", DescricaoVacilo = "Cheguei tarde", ComoMeSenti = 1 });
         await Entra(ela);
         await Ui(() => Toca(Todos<IdentificacaoCasalView>(Pagina<MainPage>())[0]));
