@@ -7,11 +7,11 @@ namespace Melnolix
     public class CustomEntryHandler : EntryHandler
     {
         /// <summary>
-        /// Empty override without a base call, so none of the base connection setup for the native
-        /// text field runs.
+        /// Hands on to the base, which wires the native text field's events to the Entry.
         /// </summary>
         protected override void ConnectHandler(AppCompatEditText nativeView)
         {
+            base.ConnectHandler(nativeView);
         }
     }
 

@@ -27,7 +27,7 @@ namespace Melnolix.Misc
             if (numero >= 1000)
             {
                 int milhar = numero / 1000;
-                extenso += NumeroParaExtenso(milhar) + " mil";
+                extenso += (milhar == 1 ? "" : NumeroParaExtenso(milhar) + " ") + "mil";
                 numero %= 1000;
                 // A remainder under 100 joins with " e ": 1050 gives "mil e cinquenta".
                 if (numero > 0) extenso += (numero < 100) ? " e " : ", ";

@@ -36,9 +36,10 @@ public class CurrencyBehavior : Behavior<EntryView>
                 if (onlyNumbers.Length > 0 && long.TryParse(onlyNumbers, out long numericValue))
                 {
                     decimal decimalValue = (decimal)numericValue;
-                    // Up to two digits are taken as whole reais: "5" shows "5,00"; from three
-                    // digits they are cents, "123" shows "1,23".
-                    if (onlyNumbers.Length > 2)
+                    // Up to two digits typed without a separator are whole reais: "5" shows "5,00";
+                    // from three digits, or once the text holds the separator, they are cents:
+                    // "123" shows "1,23", and a backspace on "5,00" leaves "0,50".
+                    if (onlyNumbers.Length > 2 || e.NewTextValue.Contains(_culture.NumberFormat.CurrencyDecimalSeparator))
                     {
                         decimalValue = decimalValue / 100;
                     }

@@ -71,8 +71,8 @@ public partial class CTAGenericoView : ContentView
 	public CTAGenericoView()
 	{
 		InitializeComponent();
-		// Makes the view its own context, so bindings a consumer sets on this control resolve
-		// against the control, not the parent page.
-		BindingContext = this;
+		// Makes the view the context of its own content only, so bindings a consumer sets on this
+		// control resolve against the parent page.
+		Content.BindingContext = this;
 	}
 }

@@ -47,7 +47,7 @@ public partial class CoracaoView : ContentView
             paint.IsAntialias = true;
 
             // Define o caminho da forma de coração
-            SKPath heartPath = new SKPath();
+            using SKPath heartPath = new SKPath();
 
             // The path starts and ends at the top notch (100,90) and mirrors around x=100, with
             // the bottom tip at (100,180).

@@ -103,13 +103,13 @@ public partial class TabbarView : ContentView
         tabHome.Scale = 1;
 
         tabMetas.Behaviors.Clear();
-        tabHome.Scale = 1;
+        tabMetas.Scale = 1;
 
         tabVacilos.Behaviors.Clear();
-        tabHome.Scale = 1;
+        tabVacilos.Scale = 1;
 
         tabCalendario.Behaviors.Clear();
-        tabHome.Scale = 1;
+        tabCalendario.Scale = 1;
     }
 
 

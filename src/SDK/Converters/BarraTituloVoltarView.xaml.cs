@@ -22,13 +22,12 @@ public partial class BarraTituloVoltarView : ContentView
     }
 
     /// <summary>
-    /// Assumes the bindable is always this view and the new value non-null, since ToString is
-    /// called directly.
+    /// Assumes the bindable is always this view; a null value leaves the label empty.
     /// </summary>
     private static void OnIsExpandedChanged(BindableObject bindable, object oldValue, object newValue)
     {
         var self = bindable as BarraTituloVoltarView;
-        self.lblTitulo.Text = newValue.ToString();
+        self.lblTitulo.Text = newValue?.ToString();
     }
 
     public BarraTituloVoltarView()

@@ -16,11 +16,10 @@ namespace Melnolix.SDK.Converters
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            if (value is int intValue)
+            if (value is double doubleValue)
             {
-                // Scales a fraction back to a percentage, capped at 100; only int values reach
-                // this path.
-                var percentValue = (intValue * 100.0);
+                // Scales a fraction back to a percentage, capped at 100.
+                var percentValue = (doubleValue * 100.0);
                 return percentValue > 100 ? 100 : percentValue;
             }
             return 0.0;
