@@ -83,13 +83,14 @@ public class ControleSessaoUsuario : IControleSessaoUsuario
     }
 
     /// <summary>
-    /// Compares local now with the stored issue time; a missing issue time makes the comparison
-    /// false.
+    /// Compares UTC now with the stored issue time (UTC) plus the token's lifetime; a missing
+    /// issue time makes the comparison false.
     /// </summary>
     public async Task<bool> SessaoEstaValidaAsync()
     {
-        var tokenTimeout = await ServicesProvider.GetService<TokenService>().GetTokenIssueTimeAsync();
-        var timeNow = DateTime.Now;
+        var tokenService = ServicesProvider.GetService<TokenService>();
+        var tokenTimeout = (await tokenService.GetTokenIssueTimeAsync())?.AddSeconds(await tokenService.GetExpiresInAsync() ?? 0);
+        var timeNow = DateTime.UtcNow;
         return timeNow <= tokenTimeout;
     }
 

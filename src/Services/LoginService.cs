@@ -164,8 +164,8 @@ public class LoginService : BaseService, ILoginService
 
     public async Task<bool> ConfirmEmailAsync(string userId, string token)
     {
-        // The user id and token are inserted into the query without escaping.
-        return await GetAsync<bool>($"{App.GetApiUrl()}/auth/confirmEmail?userId={userId}&token={token}");
+        // The user id and token are escaped, so "+", "/" and "=" reach the server as they are.
+        return await GetAsync<bool>($"{App.GetApiUrl()}/auth/confirmEmail?userId={Uri.EscapeDataString(userId)}&token={Uri.EscapeDataString(token)}");
     }
 
     public async Task<bool> ResendConfirmationEmailAsync(ResendConfirmationEmailModel model)

@@ -17,7 +17,7 @@ namespace Melnolix.ViewModels
             if (!Preferences.Get("application_rated", false))
             {
                 // Runs off the constructor thread so the check never blocks shell creation; the
-                // alert itself is awaited from this background task.
+                // alert itself is shown on the main thread and awaited from this background task.
                 Task.Run(() => CheckAppCountAndRate());
             }
         }
@@ -30,7 +30,7 @@ namespace Melnolix.ViewModels
             // increments it.
             if (appCountValue >= 5)
             {
-                var answer = await Application.Current.MainPage.DisplayAlert("Avalie nosso App", "Você está gostando até agora? Gostaria de deixar um comentário na loja?", "Sim", "Não");
+                var answer = await MainThread.InvokeOnMainThreadAsync(() => Application.Current.MainPage.DisplayAlert("Avalie nosso App", "Você está gostando até agora? Gostaria de deixar um comentário na loja?", "Sim", "Não"));
 
                 if (!answer)
                 {

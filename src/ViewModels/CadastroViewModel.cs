@@ -71,13 +71,15 @@ namespace Melnolix.ViewModels
             try
             {
                 var atividades = await _loginService.GetAtividadesTempoLivre();
+                var lista = new List<Atividade>();
 
                 foreach (var atividade in atividades)
                 {
-                    // Items are added to the existing list without raising a change notice for the
-                    // property, and this runs off the UI thread.
-                    AtividadesTempoLivre.Add(new Atividade { Text = atividade, IsSelected = false });
+                    lista.Add(new Atividade { Text = atividade, IsSelected = false });
                 }
+                // The new list is set on the UI thread, with a change notice, so a page already
+                // bound shows every item.
+                MainThread.BeginInvokeOnMainThread(() => AtividadesTempoLivre = lista);
             }
             catch (Exception e)
             {
@@ -131,8 +133,6 @@ namespace Melnolix.ViewModels
 
                 var response = await _loginService.RegisterAsync(novaPessoa);
 
-                // IsBusy is cleared only on this path; an early validation return or an exception
-                // leaves it true.
                 IsBusy = false;
 
                 if (!response.Success)
@@ -152,9 +152,13 @@ namespace Melnolix.ViewModels
             }
             catch (Exception ex)
             {
-                // Exceptions are only captured, so the user sees no alert and stays on the current
-                // page.
+                // The user stays on the current page and can try again.
                 SentrySdk.CaptureException(ex);
+                await Application.Current!.MainPage!.DisplayAlert("Erro", "Ocorreu um erro inesperado. Por favor, tente novamente mais tarde.", "OK");
+            }
+            finally
+            {
+                IsBusy = false;
             }
         }
 

@@ -111,9 +111,11 @@ public partial class LoginViewModel : BaseViewModel
             }
         }
         catch (Exception e) {
-            // Every failure, including tokens already saved, is only reported to Sentry; the
-            // screen shows nothing.
+            // The failure is shown, and the next start does not skip login into a half-saved
+            // session.
             SentrySdk.CaptureException(e);
+            Preferences.Default.Remove("pula_login");
+            ErrorMessage = "Ocorreu um erro inesperado. Por favor, tente novamente mais tarde.";
         }
     }
 

@@ -122,6 +122,8 @@ public class ContaTests : TesteDoApp
         });
 
         await EsperaPagina<CadastroStep05Page>();
+        // The activities show once the server's list arrives, even on a page already open.
+        await Espera(() => Todos<CheckBox>(Pagina<CadastroStep05Page>()).Count > 0, "leisure activities");
         await Ui(() =>
         {
             var pagina = Pagina<CadastroStep05Page>();
@@ -187,6 +189,13 @@ public class ContaTests : TesteDoApp
         await EsperaPagina<CadastroStep06Page>();
         await Ui(() => Clica(Botao(Pagina<CadastroStep06Page>(), "Fazer isso depois")));
         await EsperaPagina<CadastroStep07Page>();
+        // Offline, the sign-up says so and the page is left ready to try again.
+        var servidor = Environment.GetEnvironmentVariable("MELNOLIX_API_URL");
+        Environment.SetEnvironmentVariable("MELNOLIX_API_URL", "http://127.0.0.1:1");
+        await Ui(() => Botao(Pagina<CadastroStep07Page>(), "Concluir").Command.Execute(null));
+        await EsperaLinha("ALERT: Erro | Ocorreu um erro inesperado. Por favor, tente novamente mais tarde.");
+        Environment.SetEnvironmentVariable("MELNOLIX_API_URL", servidor);
+        await Espera(() => !((ViewModels.CadastroViewModel)Pagina<CadastroStep07Page>().BindingContext).IsBusy, "not busy");
         await Ui(() => Botao(Pagina<CadastroStep07Page>(), "Concluir").Command.Execute(null));
 
         await EsperaLinha("ALERT: Ops! | Já existe uma conta com este email.\n\nVamos voltar e verificar todas informações novamente.");

@@ -121,9 +121,8 @@ namespace Melnolix.Pages.Cadastro
                     // Copiar o arquivo para o armazenamento local
                     using (var sourceStream = await photo.OpenReadAsync())
                     {
-                        // File.OpenWrite does not truncate, so an older, larger cached file with
-                        // the same name keeps its trailing bytes.
-                        using (FileStream localFileStream = File.OpenWrite(localFilePath))
+                        // File.Create truncates an older cached file with the same name.
+                        using (FileStream localFileStream = File.Create(localFilePath))
                         {
                             await sourceStream.CopyToAsync(localFileStream);
                             // Waits one second after the copy before starting the cropper, which
