@@ -59,15 +59,20 @@ namespace Melnolix.ViewModels
         [RelayCommand]
         private async Task CarregaElogios()
         {
-            // No try/catch here: a failure escapes to the caller and leaves IsBusy true.
             IsBusy = true;
-
-            var response = await _service.GetElogiosByCasalId(App.GetUserContext().Casal.Id);
-
-            if (response.IsSuccess)
+            try
             {
-                // On failure the previous list is kept and no message is shown.
-                Elogios = response.Result;
+                var response = await _service.GetElogiosByCasalId(App.GetUserContext().Casal.Id);
+
+                if (response.IsSuccess)
+                {
+                    // On failure the previous list is kept and no message is shown.
+                    Elogios = response.Result;
+                }
+            }
+            catch (Exception ex)
+            {
+                Sentry.SentrySdk.CaptureException(ex);
             }
 
             IsBusy = false;
