@@ -41,7 +41,7 @@ public partial class MatchGame : ContentPage
     protected override void OnNavigatedTo(NavigatedToEventArgs args)
     {
         // The delay is 300 microseconds, not milliseconds, so it only defers the connect past the
-        // current navigation callback. Failures here are swallowed, leaving the empty view
+        // current navigation callback. Failures here are only logged, leaving the empty view
         // showing.
         Dispatcher.DispatchDelayed(TimeSpan.FromMicroseconds(300), async void () =>
         {
@@ -53,9 +53,9 @@ public partial class MatchGame : ContentPage
                     await _matchService?.Connect(_clientId, _partnerId);
                 }
             }
-            catch (Exception)
+            catch (Exception exception)
             {
-                
+                SentrySdk.CaptureException(exception);
             }
            
         });
@@ -216,9 +216,9 @@ public partial class MatchGame : ContentPage
             // Enviar para o servidor
             foreach (var selectedItem in selectedItems)
             {
-                // Each send is started without awaiting it, so the three calls may overlap and
-                // their exceptions never reach this catch.
-                Task.Run(async () => await _matchService!.SelectItem(_clientId, selectedItem.Texto));
+                // Each send is awaited, so a failed one reaches this catch before the button says
+                // it is waiting.
+                await _matchService!.SelectItem(_clientId, selectedItem.Texto);
             }
 
             btnFinalizar.Text = "Aguardando seu amor...";
@@ -233,10 +233,9 @@ public partial class MatchGame : ContentPage
     {
         if (_matchService != null)
         {
-            // The service is released when the page disappears, so a later OnNavigatedTo finds it
-            // null and does not reconnect.
+            // The connection stops when the page disappears; the service is kept, so a later
+            // OnNavigatedTo connects it again.
             await _matchService?.Disconnect();
         }
-        _matchService = null;
     }
 }

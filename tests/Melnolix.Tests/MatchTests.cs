@@ -47,7 +47,7 @@ public class MatchTests : TesteDoApp
         await Ui(() => Clica(jogo.FindByName<Button>("btnFinalizar")));
         foreach (var opcao in new[] { "Cinema", "Piquenique", "Viagem curta" })
             await bruno.SelectItem(PessoaDe(ele), opcao);
-        // The app sends its picks at once, so the server may list the common ones in either order.
+        // The app's picks and Bruno's reach the server in either order, and so may the common ones.
         await Espera(() => resultadoDele != null && App.Output.Any(l => l is "ALERT: Resultado | Deu o Match: Cinema, Piquenique" or "ALERT: Resultado | Deu o Match: Piquenique, Cinema"), "the match");
         Assert.Equal(["Cinema", "Piquenique"], resultadoDele.Order());
 
@@ -56,6 +56,14 @@ public class MatchTests : TesteDoApp
         foreach (var opcao in new[] { "Show de música", "Dia de spa", "Viagem curta" })
             await bruno.SelectItem(PessoaDe(ele), opcao);
         await EsperaLinha("ALERT: Nenhum Match | Nenhum Match.");
+
+        // A menu page over the game and back: the game connects and joins again.
+        await Ui(() => ((ViewModels.AppShellViewModel)App.Window.Page.BindingContext).NavigateToQuemSomosCommand.Execute(null));
+        await EsperaPagina<QuemSomosPage>();
+        await Espera(() => partidas.Conexoes.Count == conexoesAntes + 1, "the app's connection closed");
+        await Ui(() => App.Window.Page.Navigation.PopAsync());
+        await EsperaPagina<MatchGame>();
+        await Espera(() => App.Output.Count(l => l == "TOAST: Seu amor conectou") == 2, "joined again");
 
         // Leaving the page stops its connection for good.
         await Ui(() => App.Window.Page.Navigation.PopAsync());

@@ -112,12 +112,13 @@ public class MatchService
         try
         {
             // Unlike Connect, this does not check the state; an invoke on a closed connection
-            // throws and is sent to Sentry.
+            // throws, is sent to Sentry and reaches the caller.
             await _connection.InvokeAsync("SelectItem", clientId, selectedItem);
         }
         catch (Exception ex)
         {
             SentrySdk.CaptureException(ex);
+            throw;
         }
     }
 }
