@@ -87,8 +87,9 @@ public partial class ArtigoDetalhePage : ContentPage
     private string FormatTime(double totalSeconds)
     {
         TimeSpan ts = TimeSpan.FromSeconds(totalSeconds);
-        // Uses the Minutes and Seconds parts of the span. For example, 75 seconds becomes "01:15".
-        return $"{ts.Minutes:D2}:{ts.Seconds:D2}";  // Formata para "00:00"
+        // Uses the whole minutes, hours included, and the Seconds part of the span. For example,
+        // 75 seconds becomes "01:15" and 3675 seconds "61:15".
+        return $"{(int)ts.TotalMinutes:D2}:{ts.Seconds:D2}";  // Formata para "00:00"
     }
 
     protected override void OnAppearing()
@@ -192,8 +193,10 @@ public partial class ArtigoDetalhePage : ContentPage
                 if (string.IsNullOrEmpty(_artigo.UrlAudio))
                 {
                     // This call does not return until speech ends or the token is cancelled, so
-                    // the button stays in the stop state during speech.
+                    // the button stays in the stop state during speech and returns to play after.
                     await Microsoft.Maui.Media.TextToSpeech.Default.SpeakAsync(this.lblCorpoArtigo.FormattedText.ToString(), cancelToken: cts.Token);
+                    btnPlay.Text = "▶️ Ouvir";
+                    isPlaying = false;
                 }
                 else
                 {

@@ -58,6 +58,7 @@ public partial class VerTodosArtigosPage : ContentPage
                 btnFiltros.IsVisible = true;
                 Artigos = value;
             }
+            _tagsSelecionadas = value;
         }
     } 
     public VerTodosArtigosPage()
@@ -87,7 +88,8 @@ public partial class VerTodosArtigosPage : ContentPage
     private void BtnFiltros_OnClicked(object sender, EventArgs e)
     {
         NavegandoDeVolta = false;
-        // With NavegandoDeVolta false, this assignment is ignored by the setter.
+        // With NavegandoDeVolta false, the setter only forgets the last selection, so picking it
+        // again filters again.
         TagsSelecionadas = null;
         Artigos = ListaOriginalArtigos;
         btnFiltros.IsVisible = false;

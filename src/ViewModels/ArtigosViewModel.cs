@@ -39,13 +39,13 @@ namespace Melnolix.ViewModels
                 // order; with fewer than 3 articles all are taken.
                 ArtigosMainPage = Artigos.OrderBy(a => random.Next()).Take(3).ToList();
 
-                // If the fetch throws, IsBusy stays true; the exception is only reported to
-                // Sentry.
                 IsBusy = false;
             }
             catch (Exception ex)
             {
+                // A failed fetch is only reported to Sentry, and the page is no longer busy.
                 SentrySdk.CaptureException(ex);
+                IsBusy = false;
             }
         }
 
@@ -69,6 +69,7 @@ namespace Melnolix.ViewModels
             catch (Exception ex)
             {
                 SentrySdk.CaptureException(ex);
+                IsBusy = false;
             }
         }
 

@@ -171,9 +171,10 @@ sealed class HostTextToSpeech(HostPlatform host) : ITextToSpeech
 {
     public Task<IEnumerable<Locale>> GetLocalesAsync() => Task.FromResult(Enumerable.Empty<Locale>());
 
-    public Task SpeakAsync(string text, SpeechOptions? options = null, CancellationToken cancelToken = default)
+    /// <summary>Speaks for as long as reading the text aloud takes (15 characters a second), or until cancelled.</summary>
+    public async Task SpeakAsync(string text, SpeechOptions? options = null, CancellationToken cancelToken = default)
     {
         host.Write($"SPEECH: {text.Length} characters");
-        return Task.CompletedTask;
+        await Task.Delay(TimeSpan.FromSeconds(text.Length / 15.0), cancelToken).ContinueWith(_ => { });
     }
 }

@@ -59,7 +59,7 @@ public partial class ParceirosView : ContentView
                 parceiros = result.Result;
                 // Only the first ten are shown, while parceiros keeps the full list for the "see
                 // all" page.
-                collectionParceiros.ItemsSource = result.Result.Take(10);
+                collectionParceiros.ItemsSource = result.Result?.Take(10);
                 IsBusy = false;
 
                 if(result.Result != null)
