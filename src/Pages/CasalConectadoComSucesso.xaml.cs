@@ -9,7 +9,7 @@ public partial class CasalConectadoComSucesso : ContentPage
 
     /// <summary>
     /// Async void click handler: the catch below keeps exceptions from escaping to the UI thread;
-    /// failures only go to Sentry, leaving the button disabled.
+    /// failures go to Sentry and the button is enabled again, so the user can try again.
     /// </summary>
     private async void Button_OnClicked(object sender, EventArgs e)
     {
@@ -29,6 +29,8 @@ public partial class CasalConectadoComSucesso : ContentPage
         catch (Exception ex)
         {
             Sentry.SentrySdk.CaptureException(ex);
+            btnConectar.Text = "Concluir";
+            btnConectar.IsEnabled = true;
         }
     }
 }

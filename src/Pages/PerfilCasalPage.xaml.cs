@@ -85,14 +85,22 @@ namespace Melnolix.Pages
 
 
             // The stored credentials are removed before the push sign-out and session removal, so
-            // a failure in those awaits still leaves no saved login.
+            // a failure in those awaits still leaves no saved login; it is reported and the logout
+            // goes on.
             SecureStorage.Remove("email");
             SecureStorage.Remove("pass");
             SecureStorage.RemoveAll();
 
-            await ServicesProvider.GetService<IPushService>().Loggout();
+            try
+            {
+                await ServicesProvider.GetService<IPushService>().Loggout();
 
-            await _controleSessaoUsuario.RemoveSessaoAsync();
+                await _controleSessaoUsuario.RemoveSessaoAsync();
+            }
+            catch (Exception ex)
+            {
+                SentrySdk.CaptureException(ex);
+            }
 
                         
             // Clearing this flag makes the next launch show the login screen again.
@@ -170,7 +178,7 @@ namespace Melnolix.Pages
                         // file path.
                         localFilePath = Path.Combine(FileSystem.CacheDirectory, photo.FileName);
                         using (Stream sourceStream = await photo.OpenReadAsync())
-                        using (FileStream localFileStream = File.OpenWrite(localFilePath))
+                        using (FileStream localFileStream = File.Create(localFilePath))
                         {
                             await sourceStream.CopyToAsync(localFileStream);
 

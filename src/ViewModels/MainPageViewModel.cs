@@ -65,11 +65,11 @@ public partial class MainPageViewModel : BaseViewModel, IDisposable
             MostraMetasDoCasal = !MostraBannerConectar; 
             MostraCaixinhaDoVacilo = !MostraBannerConectar; 
 
-            // Skipped when an exception is caught, leaving IsBusy true.
             IsBusy = false;
         }
         catch (Exception e) {
             SentrySdk.CaptureException(e);
+            IsBusy = false;
         }
     }
 

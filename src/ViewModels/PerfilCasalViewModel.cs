@@ -237,9 +237,9 @@ namespace Melnolix.ViewModels
         }
 
         /// <summary>
-        /// Counts whole years, months and days, borrowing days from the month before endDate.
-        /// Example: 2020-01-31 to 2021-03-01 gives 1 year, 2 months, -30 days, then 1 month and
-        /// -30+28 = -2 days, so short months can yield negative days.
+        /// Counts whole years, months and days, borrowing days from the month before endDate. A
+        /// start day that month lacks counts from its last day: 2020-01-31 to 2021-03-01 gives
+        /// 1 year, 1 month and 1 day.
         /// </summary>
         private static string CalculateTimeTogether(DateTime startDate, DateTime endDate)
         {
@@ -259,6 +259,8 @@ namespace Melnolix.ViewModels
                 months--;
                 var previousMonth = endDate.AddMonths(-1);
                 days += DateTime.DaysInMonth(previousMonth.Year, previousMonth.Month);
+                if (days < 0)
+                    days = endDate.Day;
             }
 
             if (months < 0)

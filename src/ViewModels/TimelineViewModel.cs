@@ -36,12 +36,12 @@ namespace Melnolix.ViewModels
                 // Only the five newest events by DataCadastro are kept, sorted newest first.
                 TimelineItems = new ObservableCollection<TimelineItem>(timelineResponse.OrderByDescending(item => item.DataCadastro).Take(5));
 
-                // IsBusy is cleared only on success; after an exception it stays true.
                 IsBusy = false;
             }
             catch (Exception ex)
             {
                 SentrySdk.CaptureException(ex);
+                IsBusy = false;
             }
         }
     }
