@@ -38,7 +38,7 @@ namespace Melnolix.ViewModels
                 IsBusy = true;
 
                 // Reads the couple id from the current user context, so a context without a Casal
-                // throws here and the exception goes only to Sentry.
+                // throws here; the exception goes only to Sentry and the page is no longer busy.
                 var response = await _calendarioService.GetEventosCasal(App.GetUserContext().Casal.Id);
 
                 if (response.IsSuccess)
@@ -50,12 +50,12 @@ namespace Melnolix.ViewModels
 
                 OnCalendarioLoaded?.Invoke(this, EventArgs.Empty);
 
-                // IsBusy is reset only on the normal path; an exception leaves it true.
                 IsBusy = false;
             }
             catch (Exception ex)
             {
                 Sentry.SentrySdk.CaptureException(ex);
+                IsBusy = false;
             }
         }
 

@@ -131,6 +131,7 @@ public partial class MetasDoCasalViewModel : BaseViewModel
         catch (Exception ex)
         {
             SentrySdk.CaptureException(ex);
+            IsBusy = false;
             await _dialog.ShowAlertAsync("Aviso", "Aconteceu um erro ao tentar criar sua meta. Nossos desenvolvedores já estão sabendo. Lamentamos :(" + ex.Message, "OK");
         }
     }
@@ -168,6 +169,7 @@ public partial class MetasDoCasalViewModel : BaseViewModel
         catch (Exception ex)
         {
             SentrySdk.CaptureException(ex);
+            IsBusy = false;
             await _dialog.ShowAlertAsync("Aviso", "Aconteceu um erro ao tentar criar seu lançamento. Nossos desenvolvedores já estão sabendo. Lamentamos :(" + ex.Message, "OK");
         }
 
@@ -205,6 +207,8 @@ public partial class MetasDoCasalViewModel : BaseViewModel
         catch (Exception ex)
         {
             SentrySdk.CaptureException(ex);
+            IsBusy = false;
+            await _dialog.ShowAlertAsync("Aviso", "Aconteceu um erro ao tentar remover sua meta. Nossos desenvolvedores já estão sabendo. Lamentamos :(" + ex.Message, "OK");
         }
     }
 

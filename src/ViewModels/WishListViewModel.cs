@@ -79,18 +79,24 @@ namespace Melnolix.ViewModels
                     Descricao = Nome
                 });
                 IsBusy = false;
-                // On a false result the page stays open without setting ErrorMessage.
+                // On a false result the page stays open and says so.
                 if (result)
                 {
                     ErrorMessage = "";
                     await Refresh();
                     await Shell.Current.GoToAsync("..");
                 }
+                else
+                {
+                    ErrorMessage = "Ocorreu um erro inesperado. Por favor, tente novamente mais tarde.";
+                }
 
             }
             catch (Exception ERR)
             {
                 Sentry.SentrySdk.CaptureException(ERR);
+                IsBusy = false;
+                ErrorMessage = "Ocorreu um erro inesperado. Por favor, tente novamente mais tarde.";
             }
 
         }
@@ -130,6 +136,7 @@ namespace Melnolix.ViewModels
             catch (Exception ERR)
             {
                 Sentry.SentrySdk.CaptureException(ERR);
+                IsBusy = false;
             }
         }
     }

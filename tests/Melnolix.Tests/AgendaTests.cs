@@ -127,8 +127,13 @@ public class AgendaTests : TesteDoApp
         await Envia(ela, HttpMethod.Post, "/Calendario/calendario", new { Titulo = "Viagem", DataDoEvento = hoje.AddMonths(1) });
         await Envia(ele, HttpMethod.Post, "/Calendario/calendario", new { Titulo = "Ano que vem", DataDoEvento = hoje.AddYears(1) });
         await Entra(ela);
+        // A phone whose weeks start on Monday: the grid still runs Sunday to Saturday, a week a row.
+        await Ui(() => System.Globalization.CultureInfo.CurrentCulture = new("en-GB"));
         var pagina = await AbreCalendario();
         await Espera(() => Eventos(pagina)?.SequenceEqual(["Aniversário"]) == true, "this month's events");
+        var primeiro = new DateTime(hoje.Year, hoje.Month, 1);
+        Assert.All(await Ui(() => Todos<CalendarDateView>(pagina)), dia => Assert.Equal(((int)dia.Date.DayOfWeek, 1 + (dia.Date.Day - 1 + (int)primeiro.DayOfWeek) / 7),
+            (Grid.GetColumn(dia), Grid.GetRow(dia))));
 
         await Ui(() => Clica(Botao(pagina, " > ")));
         await Espera(() => Eventos(pagina)?.SequenceEqual(["Viagem"]) == true, "next month's events");

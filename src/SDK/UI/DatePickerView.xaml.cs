@@ -110,12 +110,12 @@ public partial class DatePickerView : ContentView
     }
 
     /// <summary>
-    /// Week numbers come from the current culture's rule and first weekday, so a day's row depends
-    /// on that culture.
+    /// Weeks start on Sunday, as the header and the columns do, and the week of 1 January is the
+    /// first, whatever the culture, so a month's weeks are numbered one after another.
     /// </summary>
     private int GetWeekOfYear(DateTime date)
     {
-        return currentCulture.Calendar.GetWeekOfYear(date, currentCulture.DateTimeFormat.CalendarWeekRule, currentCulture.DateTimeFormat.FirstDayOfWeek);
+        return currentCulture.Calendar.GetWeekOfYear(date, CalendarWeekRule.FirstDay, DayOfWeek.Sunday);
     }
 
     private void CalendarDateView_Clicked(object? sender, EventArgs e)
