@@ -192,9 +192,16 @@ public class ContaTests : TesteDoApp
         // Offline, the sign-up says so and the page is left ready to try again.
         var servidor = Environment.GetEnvironmentVariable("MELNOLIX_API_URL");
         Environment.SetEnvironmentVariable("MELNOLIX_API_URL", "http://127.0.0.1:1");
-        await Ui(() => Botao(Pagina<CadastroStep07Page>(), "Concluir").Command.Execute(null));
-        await EsperaLinha("ALERT: Erro | Ocorreu um erro inesperado. Por favor, tente novamente mais tarde.");
-        Environment.SetEnvironmentVariable("MELNOLIX_API_URL", servidor);
+        try
+        {
+            await Ui(() => Botao(Pagina<CadastroStep07Page>(), "Concluir").Command.Execute(null));
+            await EsperaLinha("ALERT: Erro | Ocorreu um erro inesperado. Por favor, tente novamente mais tarde.");
+        }
+        finally
+        {
+            // The other tests share this process's server setting.
+            Environment.SetEnvironmentVariable("MELNOLIX_API_URL", servidor);
+        }
         await Espera(() => !((ViewModels.CadastroViewModel)Pagina<CadastroStep07Page>().BindingContext).IsBusy, "not busy");
         await Ui(() => Botao(Pagina<CadastroStep07Page>(), "Concluir").Command.Execute(null));
 
