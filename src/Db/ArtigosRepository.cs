@@ -12,14 +12,12 @@ public class ArtigosRepository : RepositoryBase<Artigo>, IArtigosRepository
     {
         // Only Id, ThumbNail and Titulo are read. Other Artigo properties keep their defaults, so
         // use GetDetail for the full row.
-        var result = await dbSqlite.QueryAsync<Artigo>("Select Id,ThumbNail, Titulo from Artigo");
-        return result;
+        return await dbSqlite.QueryAsync<Artigo>("Select Id,ThumbNail, Titulo from Artigo");
     }
 
     public async Task<Artigo> GetDetail(string id)
     {
-        var result = await dbSqlite.FindWithQueryAsync<Artigo>("Select * from Artigo Where Id=?", id);
-        return result;
+        return await dbSqlite.FindWithQueryAsync<Artigo>("Select * from Artigo Where Id=?", id);
     }
 }
 
