@@ -25,8 +25,8 @@ namespace Melnolix.Domain.Dtos
         {
             get
             {
-                var passaHora = new CultureInfo("pt-BR", false);
-                var ti = passaHora.TextInfo;
+                var cultureInfo = new CultureInfo("pt-BR", false);
+                var ti = cultureInfo.TextInfo;
 
                 if (PessoaIdOrigem == App.GetUserContext().Casal.Pessoa1Id)
                 {
@@ -65,8 +65,8 @@ namespace Melnolix.Domain.Dtos
         {
             get
             {
-                var passaHora = new CultureInfo("pt-BR", false);
-                var ti = passaHora.TextInfo;
+                var cultureInfo = new CultureInfo("pt-BR", false);
+                var ti = cultureInfo.TextInfo;
 
                 if (App.GetUserContext().User.Pessoa2Id == PessoaIdOrigem)
                 {

@@ -27,8 +27,8 @@ public class TimelineItem
         {
             try
             {
-                var passaHora = new CultureInfo("pt-BR", false);
-                var ti = passaHora.TextInfo;
+                var cultureInfo = new CultureInfo("pt-BR", false);
+                var ti = cultureInfo.TextInfo;
 
                 if (PessoaId == App.GetUserContext().Casal.Pessoa1Id)
                 {
@@ -57,8 +57,8 @@ public class TimelineItem
         {
             try
             {
-                var passaHora = new CultureInfo("pt-BR", false);
-                var ti = passaHora.TextInfo;
+                var cultureInfo = new CultureInfo("pt-BR", false);
+                var ti = cultureInfo.TextInfo;
 
                 if (PessoaId != App.GetUserContext().Casal.Pessoa1Id)
                 {

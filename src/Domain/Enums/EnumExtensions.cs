@@ -7,19 +7,13 @@ namespace Melnolix.Domain.Enums
     {
         public static List<string> GetNames<T>() where T : Enum
         {
-            var enumNames = Enum.GetNames(typeof(T)).ToList();
-
-            return enumNames;
+            return Enum.GetNames(typeof(T)).ToList();
         }
 
         public static T GetValueFromName<T>(string name) where T : Enum
         {
-            var type = typeof(T);
-
             // Name matching is case-sensitive, and an unknown name throws.
-            var value = (T)Enum.Parse(type, name);
-
-            return value;
+            return (T)Enum.Parse(typeof(T), name);
         }
 
         public static string GetDescription(this Enum value)

@@ -53,8 +53,8 @@ namespace Melnolix.Domain.Dtos
         {
             get
             {
-                var passaHora = new CultureInfo("pt-BR", false);
-                var ti = passaHora.TextInfo;
+                var cultureInfo = new CultureInfo("pt-BR", false);
+                var ti = cultureInfo.TextInfo;
 
                 if (PessoaIdOrigem == App.GetUserContext().Casal.Pessoa1Id)
                 {
@@ -128,8 +128,8 @@ namespace Melnolix.Domain.Dtos
         {
             get
             {
-                var passaHora = new CultureInfo("pt-BR", false);
-                var ti = passaHora.TextInfo;
+                var cultureInfo = new CultureInfo("pt-BR", false);
+                var ti = cultureInfo.TextInfo;
 
                 if (App.GetUserContext().User.Pessoa2Id == PessoaIdOrigem)
                 {
