@@ -109,9 +109,9 @@ public class CasalService : Base.BaseService, ICasalService
             httpResponse.EnsureSuccessStatusCode();
 
             var content = await httpResponse.Content.ReadAsStringAsync();
-            var returnClient = Newtonsoft.Json.JsonConvert.DeserializeObject<ApiResponse>(content);
+            var apiResponse = Newtonsoft.Json.JsonConvert.DeserializeObject<ApiResponse>(content);
 
-            return Newtonsoft.Json.JsonConvert.DeserializeObject<RankingDto>(returnClient.Data.ToString());
+            return Newtonsoft.Json.JsonConvert.DeserializeObject<RankingDto>(apiResponse.Data.ToString());
         }
         catch (Exception ex)
         {

@@ -7,7 +7,7 @@ public interface IMetasCasalService : IBaseService
 {
     Task<BaseResponse<List<MetasDoCasal>>> GetByCasalId(string Id);
     Task<bool> CriaNovaMeta(MetasDoCasal meta);
-    Task<bool> CriaLanacmentoMeta(LancamentoDto lancamento);
+    Task<bool> CriaLancamentoMeta(LancamentoDto lancamento);
     Task<bool> RemoveMeta(string id);
     /// <summary>
     /// Returns a bare list, unlike GetByCasalId, which wraps its result in BaseResponse.

@@ -52,8 +52,8 @@ public class LoginService : BaseService, ILoginService
                 }
                 return response;
             }
-            var content2 = await httpResponse.Content.ReadAsStringAsync();
-            response.Result = Newtonsoft.Json.JsonConvert.DeserializeObject<AuthResponse>(content2);
+            var responseContent = await httpResponse.Content.ReadAsStringAsync();
+            response.Result = Newtonsoft.Json.JsonConvert.DeserializeObject<AuthResponse>(responseContent);
         }
         catch (Exception ex)
         {

@@ -77,7 +77,7 @@ public class MetasCasalService : BaseService, IMetasCasalService
     /// <summary>
     /// Posts a payment entry for a goal; same true/false contract as CriaNovaMeta.
     /// </summary>
-    async public Task<bool> CriaLanacmentoMeta(LancamentoDto lancamento)
+    async public Task<bool> CriaLancamentoMeta(LancamentoDto lancamento)
     {
         try
         {
@@ -130,10 +130,10 @@ public class MetasCasalService : BaseService, IMetasCasalService
             httpClient.DefaultRequestHeaders.Authorization = GetAuthorization();
             // No leading slash, so the path is appended to any path segment already in
             // BaseAddress.
-            var request = await httpClient.GetAsync($"api/metas/{Id}/reminders");
-            request.EnsureSuccessStatusCode();
+            var httpResponse = await httpClient.GetAsync($"api/metas/{Id}/reminders");
+            httpResponse.EnsureSuccessStatusCode();
 
-            var result = await request.Content.ReadAsStringAsync();
+            var result = await httpResponse.Content.ReadAsStringAsync();
             return JsonConvert.DeserializeObject<List<LancamentoStatus>>(result)!;
         }
         catch (Exception ex)

@@ -10,9 +10,9 @@ public class ParceiroService : BaseService, IParceiroService
         string result = "";
         try
         {
-            var request= await httpClient.GetAsync("api/parceiros");
-            request.EnsureSuccessStatusCode();
-            result = await request.Content.ReadAsStringAsync();
+            var httpResponse = await httpClient.GetAsync("api/parceiros");
+            httpResponse.EnsureSuccessStatusCode();
+            result = await httpResponse.Content.ReadAsStringAsync();
 
             if (!string.IsNullOrEmpty(result))
             {

@@ -8,7 +8,7 @@ public class VacilosService : BaseService, IVacilosService
     /// Same BaseResponse contract as the goals list: HTTP failures fill StatusCode and ErrorMessage
     /// instead of throwing.
     /// </summary>
-    public async Task<BaseResponse<List<Vacilo>?>> GetByCasalId(string casakId)
+    public async Task<BaseResponse<List<Vacilo>?>> GetByCasalId(string casalId)
     {
         var response = new BaseResponse<List<Vacilo>?>();
         try
@@ -17,7 +17,7 @@ public class VacilosService : BaseService, IVacilosService
             httpClient.DefaultRequestHeaders.Authorization = GetAuthorization();
 
             var httpResponse = await retryPolicy.ExecuteAsync(() => httpClient.GetAsync(
-                $"api/vacilo/{casakId}"));
+                $"api/vacilo/{casalId}"));
             response.StatusCode = httpResponse.StatusCode;
             if (httpResponse.IsSuccessStatusCode == false)
             {
@@ -92,12 +92,12 @@ public class VacilosService : BaseService, IVacilosService
     /// Resolving uses a GET on the plural "vacilos" route, unlike the singular routes used
     /// elsewhere in this class.
     /// </summary>
-    public async Task<bool> ResolveVacilo(string vacilo)
+    public async Task<bool> ResolveVacilo(string vaciloId)
     {
         try
         {
             httpClient.DefaultRequestHeaders.Authorization = GetAuthorization();
-            var httpResponse = await httpClient.GetAsync($"api/vacilos/{vacilo}/resolver");
+            var httpResponse = await httpClient.GetAsync($"api/vacilos/{vaciloId}/resolver");
             httpResponse.EnsureSuccessStatusCode();
             return true;
         }
@@ -125,9 +125,7 @@ public class VacilosService : BaseService, IVacilosService
 
             var jsonString = await httpResponse.Content.ReadAsStringAsync();
             
-            var apiResponse = JsonConvert.DeserializeObject<ApiResponse>(jsonString);
-
-            return apiResponse;
+            return JsonConvert.DeserializeObject<ApiResponse>(jsonString);
         }
         catch (Exception ex)
         {
@@ -186,16 +184,16 @@ public class VacilosService : BaseService, IVacilosService
     }
 
     /// <summary>
-    /// Posts a compliment; the parameter is named vacilo but carries an Elogio.
+    /// Posts a compliment to an absolute URL, as CriaNovoVacilo does.
     /// </summary>
-    public async Task<BaseResponse<ApiResponse?>> CriaNovoElogio(Elogio vacilo)
+    public async Task<BaseResponse<ApiResponse?>> CriaNovoElogio(Elogio elogio)
     {
         var response = new BaseResponse<ApiResponse?>();
         try
         {
-            var vaciloJson = JsonConvert.SerializeObject(vacilo);
+            var elogioJson = JsonConvert.SerializeObject(elogio);
 
-            var content = new StringContent(vaciloJson, System.Text.Encoding.UTF8, "application/json");
+            var content = new StringContent(elogioJson, System.Text.Encoding.UTF8, "application/json");
             var httpResponse = await retryPolicy.ExecuteAsync(() => httpClient.PostAsync(App.GetApiUrl() + "/api/elogio",
                 content));
             response.StatusCode = httpResponse.StatusCode;

@@ -7,13 +7,12 @@ public class ValoresService : BaseService, IValoresService
         try
         {
             // No Authorization header is set here, and the path has no "/api" prefix.
-            var request = await httpClient.GetAsync("valores");
-            request.EnsureSuccessStatusCode();
-            var result = await request.Content.ReadAsStringAsync();
+            var httpResponse = await httpClient.GetAsync("valores");
+            httpResponse.EnsureSuccessStatusCode();
+            var result = await httpResponse.Content.ReadAsStringAsync();
             // Deserialized with System.Text.Json, so property matching is case-sensitive by
             // default, unlike the Newtonsoft calls in the other services.
-            var results = System.Text.Json.JsonSerializer.Deserialize<List<Valor>?>(result);
-            return results;
+            return System.Text.Json.JsonSerializer.Deserialize<List<Valor>?>(result);
         }
         catch (Exception ex)
         {

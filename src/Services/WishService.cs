@@ -11,16 +11,15 @@ public class WishService:BaseService,IWishService
     /// No Authorization header is sent. Returns null on failure, and also when the body is the JSON
     /// literal null.
     /// </summary>
-    async public Task<List<WishItem>?> GetWithList(string pessoaId)
+    async public Task<List<WishItem>?> GetWishList(string pessoaId)
     {
         try
         {
-            var request = await httpClient.GetAsync("/api/wish/" + pessoaId);
-            request.EnsureSuccessStatusCode();
+            var httpResponse = await httpClient.GetAsync("/api/wish/" + pessoaId);
+            httpResponse.EnsureSuccessStatusCode();
 
-            var result = await request.Content.ReadAsStringAsync();
-            var results = JsonConvert.DeserializeObject<List<WishItem>?>(result);
-            return results;
+            var result = await httpResponse.Content.ReadAsStringAsync();
+            return JsonConvert.DeserializeObject<List<WishItem>?>(result);
         }
         catch (Exception ex)
         {

@@ -153,7 +153,7 @@ public partial class MetasDoCasalViewModel : BaseViewModel
             }
 
             IsBusy = true;
-            var resultado = await _metasService.CriaLanacmentoMeta(NovoLancamento);
+            var resultado = await _metasService.CriaLancamentoMeta(NovoLancamento);
             if (!resultado)
             {
                 ErrorMessage = "Erro ao tentar criar sua meta";

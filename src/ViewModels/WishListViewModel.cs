@@ -130,7 +130,7 @@ namespace Melnolix.ViewModels
             {
                 IsBusy = true;
                 // Reloads the list for _pessoaId, the owner given in the constructor.
-                WishList = await _service.GetWithList(_pessoaId);
+                WishList = await _service.GetWishList(_pessoaId);
                 IsBusy = false;
             }
             catch (Exception ERR)

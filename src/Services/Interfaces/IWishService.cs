@@ -6,7 +6,7 @@ public interface IWishService : IBaseService
     /// <summary>
     /// Wish lists are keyed by person id, not by couple id.
     /// </summary>
-    Task<List<WishItem>> GetWithList(string pessoaId);
+    Task<List<WishItem>> GetWishList(string pessoaId);
     Task<bool> CreateItemAsync(WishItem newItem);   
     Task<bool> RemoveItemAsync(string Id); 
 }

@@ -6,13 +6,13 @@ namespace Melnolix.Services.Rests;
 
 public interface IVacilosService: IBaseService
 {
-    Task<BaseResponse<List<Vacilo>>> GetByCasalId(string casakId);
+    Task<BaseResponse<List<Vacilo>>> GetByCasalId(string casalId);
     Task RemoveVacilo(string vaciloId);
     Task<BaseResponse<ApiResponse>> CriaNovoVacilo(Vacilo vacilo);
     /// <summary>
     /// Takes the vacilo id as a string and reports success as a bool.
     /// </summary>
-    Task<bool> ResolveVacilo(string vacilo);
+    Task<bool> ResolveVacilo(string vaciloId);
 
     Task<ApiResponse> ExpliqueVacilo(string vaciloId);
     /// <summary>
@@ -20,5 +20,5 @@ public interface IVacilosService: IBaseService
     /// </summary>
     Task<BaseResponse<List<Elogio>>> GetElogiosByCasalId(string casalId);
     Task RemoveElogio(string elogioId);
-    Task<BaseResponse<ApiResponse>> CriaNovoElogio(Elogio vacilo);
+    Task<BaseResponse<ApiResponse>> CriaNovoElogio(Elogio elogio);
 }
