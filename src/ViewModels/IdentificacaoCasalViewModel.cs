@@ -55,7 +55,7 @@ namespace Melnolix.ViewModels
                 });
 
 
-                var teste = ServicesProvider.GetService<ICasalService>();
+                var casalService = ServicesProvider.GetService<ICasalService>();
 
                 // Without a couple id there is nothing to query; the cached value stays on screen.
                 if (App.GetUserContext().Casal.Id == null)
@@ -63,7 +63,7 @@ namespace Melnolix.ViewModels
                     return;
                 };
 
-                var response = await teste.GetPontos(App.GetUserContext().Casal.Id);
+                var response = await casalService.GetPontos(App.GetUserContext().Casal.Id);
 
                 if (response is null)
                 {

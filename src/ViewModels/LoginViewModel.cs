@@ -64,20 +64,20 @@ public partial class LoginViewModel : BaseViewModel
             };
             
             
-            var loggedUsers = await _loginService.LoginAsync(loginModel);
+            var loginResponse = await _loginService.LoginAsync(loginModel);
             // On a refused login the service's message is shown and no tokens are stored.
-            if (!loggedUsers.IsSuccess) {
+            if (!loginResponse.IsSuccess) {
                 SentrySdk.CaptureMessage($"Login Negado para: {Email}", SentryLevel.Info);
-                ErrorMessage = loggedUsers.ErrorMessage;
+                ErrorMessage = loginResponse.ErrorMessage;
                 return;
             }
             
             // Tokens are saved before GetUserMe, which presumably needs them to authenticate.
             var tokenService = ServicesProvider.GetService<TokenService>();
             await tokenService.SaveTokensAsync(
-                loggedUsers.Result.AccessToken, 
-                loggedUsers.Result.RefreshToken, 
-                loggedUsers.Result.ExpiresIn
+                loginResponse.Result.AccessToken, 
+                loginResponse.Result.RefreshToken, 
+                loginResponse.Result.ExpiresIn
             );
             
             ErrorMessage = "";

@@ -43,8 +43,7 @@ public partial class MainPageViewModel : BaseViewModel, IDisposable
     private async Task AtualizaTelaInicialCompleta() {
         try {
             IsBusy = true;
-            var userTask = ServicesProvider.GetService<ILoginService>().GetUserMe();
-            var loggedUser = await userTask;
+            var loggedUser = await ServicesProvider.GetService<ILoginService>().GetUserMe();
 
             if (loggedUser.IsSuccess) {
                 // Only a loaded session replaces the current one; a failed call keeps it.

@@ -180,8 +180,8 @@ public partial class MetasDoCasalViewModel : BaseViewModel
     {
         try
         {
-            var confirmaCriacao = await _dialog.ShowConfirmationAsync("Remover a meta", "Deseja realmente apagar a meta selecionada?", "Sim", "Cancelar");
-            if (!confirmaCriacao)
+            var confirmaRemocao = await _dialog.ShowConfirmationAsync("Remover a meta", "Deseja realmente apagar a meta selecionada?", "Sim", "Cancelar");
+            if (!confirmaRemocao)
             {
                 return;
             }

@@ -46,7 +46,7 @@ namespace Melnolix.ViewModels
         private string textosJuntosHaTantoTempo;
         private Casal CasalSelecionado;
         [ObservableProperty]
-        private bool mostraWithList;
+        private bool mostraWishList;
         [ObservableProperty]
         private bool mostraMensagemSemConexao;
         [ObservableProperty]
@@ -107,7 +107,7 @@ namespace Melnolix.ViewModels
                         UrlFotoSelecionada = Pessoa1.UrlFotoPerfil;
                         PessoaSelecionada = Pessoa1;
                         DataAniversarioCasal = Pessoa1.DataNascimento.ToString("dd/MM/yyyy");
-                        MostraWithList = true;
+                        MostraWishList = true;
                         break;
                     case TipoPerfil.PerfilConjuge:
                         LinguagemDoAmor = Pessoa2.LinguagemDoAmorPrimaria;
@@ -116,7 +116,7 @@ namespace Melnolix.ViewModels
                         UrlFotoSelecionada = Pessoa2.UrlFotoPerfil;
                         PessoaSelecionada = Pessoa2;
                         DataAniversarioCasal = Pessoa2.DataNascimento.ToString("dd/MM/yyyy");
-                        MostraWithList = true;
+                        MostraWishList = true;
                         break;
                     case TipoPerfil.NossoPerfil:
                         // The couple view lists only hobbies both share, using Intersect, which
@@ -131,7 +131,7 @@ namespace Melnolix.ViewModels
                         // Without a relationship start date the duration text is blank rather than
                         // an error.
                         TextosJuntosHaTantoTempo = App.GetUserContext().Casal.DataInicioRelacionamento.HasValue ? CalculateTimeTogether(App.GetUserContext().Casal.DataInicioRelacionamento.Value, DateTime.Now) : "";
-                        MostraWithList = false;
+                        MostraWishList = false;
                         break;
                     default:
                         break;
@@ -178,9 +178,9 @@ namespace Melnolix.ViewModels
                 // The service receives 1 for a personal photo keyed by the user's PessoaId and 3
                 // for the couple photo keyed by the couple Id; the partner view counts as 1, so it
                 // uploads the user's own photo.
-                var tipoPerfil = TipoPerfil == TipoPerfil.NossoPerfil ? 3 : 1;
-                var identificadorFoto = tipoPerfil == 1 ? App.GetUserContext().User.PessoaId : App.GetUserContext().Casal.Id;
-                var isUpdated = await _casalService.AtualizaFotoPerfil(identificadorFoto, fileBase64, tipoPerfil);
+                var destino = TipoPerfil == TipoPerfil.NossoPerfil ? 3 : 1;
+                var identificadorFoto = destino == 1 ? App.GetUserContext().User.PessoaId : App.GetUserContext().Casal.Id;
+                var isUpdated = await _casalService.AtualizaFotoPerfil(identificadorFoto, fileBase64, destino);
                 if (!isUpdated)
                 {
                     await _toastService.ShowToastAsync("Erro ao tentar atualizar sua foto. Nossos desenvolvedores já estão sabendo.");
@@ -218,7 +218,7 @@ namespace Melnolix.ViewModels
                 // either slot may be empty.
                 MostraMensagemSemConexao = App.GetUserContext().Casal.Pessoa2 == null;
                 PessoaSelecionada = Pessoa1;
-                MostraWithList = true;
+                MostraWishList = true;
                 // Reads after PessoaSelecionada is set, so a null Pessoa1 throws here and is
                 // caught below, leaving later fields unset.
                 DataAniversarioCasal = PessoaSelecionada.DataNascimento.ToString("dd/MM/yyyy");

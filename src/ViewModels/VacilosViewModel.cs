@@ -101,11 +101,11 @@ namespace Melnolix.ViewModels
                     return;
                 }
 
-                var request =  await _vacilosService.CriaNovoVacilo(NovoVacilo);
+                var response =  await _vacilosService.CriaNovoVacilo(NovoVacilo);
 
-                if (!request.IsSuccess)
+                if (!response.IsSuccess)
                 {
-                    ErrorMessage = request.ErrorMessage;
+                    ErrorMessage = response.ErrorMessage;
                     return;
                 }
                 // Replaces the form object after a successful save, so the next entry starts
@@ -125,7 +125,7 @@ namespace Melnolix.ViewModels
         /// Blocks a second tap while the confirmation dialog or server call is still pending.
         /// </summary>
         [RelayCommand(AllowConcurrentExecutions = false)]
-        async Task ResolveVacilo(string valicoId)
+        async Task ResolveVacilo(string vaciloId)
         {
             try
             {
@@ -133,7 +133,7 @@ namespace Melnolix.ViewModels
                 // An item to resolve can be in either list, so both are searched together.
                 var todosVacilos = VacilosAntigos.Concat(Vacilos).ToList();
 
-                if (todosVacilos.FirstOrDefault(a=>a.Id == valicoId).Resolvido)
+                if (todosVacilos.FirstOrDefault(a=>a.Id == vaciloId).Resolvido)
                 {
                     await _dialogService.ShowAlertAsync("Aguas passadas!", "Este vacilo já foi resolvido.", "OK");
                     return;
@@ -143,7 +143,7 @@ namespace Melnolix.ViewModels
                 if (!await _dialogService.ShowConfirmationAsync("Resolver", "Deseja resolver este vacilo?\n\nVocês realmente se entenderam sobre a questão?", "Sim", "Não"))
                     return;
 
-                if (!await _vacilosService.ResolveVacilo(valicoId))
+                if (!await _vacilosService.ResolveVacilo(vaciloId))
                 {
                     ErrorMessage = "Erro ao tentar resolver este vacilo. Tente novamente mais tarde";
                     return;
