@@ -35,7 +35,7 @@ public class CurrencyBehavior : Behavior<EntryView>
 
                 if (onlyNumbers.Length > 0 && long.TryParse(onlyNumbers, out long numericValue))
                 {
-                    decimal decimalValue = (decimal)numericValue;
+                    decimal decimalValue = numericValue;
                     // Up to two digits typed without a separator are whole reais: "5" shows "5,00";
                     // from three digits, or once the text holds the separator, they are cents:
                     // "123" shows "1,23", and a backspace on "5,00" leaves "0,50".

@@ -14,7 +14,7 @@ public partial class BarraTituloVoltarView : ContentView
         typeof(BarraTituloVoltarView),
         "Voltar",
         BindingMode.OneWay,
-        propertyChanged: OnIsExpandedChanged);
+        propertyChanged: OnTitleChanged);
     public string Title
     {
         get => (string)GetValue(TitleProperty);
@@ -24,7 +24,7 @@ public partial class BarraTituloVoltarView : ContentView
     /// <summary>
     /// Assumes the bindable is always this view; a null value leaves the label empty.
     /// </summary>
-    private static void OnIsExpandedChanged(BindableObject bindable, object oldValue, object newValue)
+    private static void OnTitleChanged(BindableObject bindable, object oldValue, object newValue)
     {
         var self = bindable as BarraTituloVoltarView;
         self.lblTitulo.Text = newValue?.ToString();

@@ -32,7 +32,6 @@ public class CurrencyConverter : IValueConverter
         {
             return 0m;
         }
-        var decimalValue = (decimal)result / 100;
-        return decimalValue;
+        return (decimal)result / 100;
     }
 }

@@ -56,7 +56,7 @@ namespace Melnolix.SDK.UI
             }
         }
 
-        Frame GetFramedDateView(string text, Color backgroudColor, Color textColor)
+        Frame GetFramedDateView(string text, Color backgroundColor, Color textColor)
         {
             var label = new Label
             {
@@ -80,8 +80,8 @@ namespace Melnolix.SDK.UI
                 CornerRadius = 14,
                 HeightRequest = 28,
                 WidthRequest = 28,
-                BackgroundColor = backgroudColor,
-                BorderColor = backgroudColor,
+                BackgroundColor = backgroundColor,
+                BorderColor = backgroundColor,
                 HorizontalOptions = LayoutOptions.Start,
                 VerticalOptions = LayoutOptions.Start,
                 Margin = 0,

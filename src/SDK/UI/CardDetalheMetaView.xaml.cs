@@ -12,8 +12,6 @@ public partial class CardDetalheMetaView : ContentView
     public CardDetalheMetaView()
     {
         InitializeComponent();
-       
-        var _ = BindingContext as LancamentoDto;
     }
     
     private void SwipeItem_OnInvoked(object? sender, EventArgs e)

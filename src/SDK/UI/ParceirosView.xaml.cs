@@ -42,13 +42,13 @@ public partial class ParceirosView : ContentView
         try
         {
            IsBusy = true;
-           // The task is not awaited; ase runs as a continuation on a thread-pool thread, and
+           // The task is not awaited; OnParceirosLoaded runs as a continuation on a thread-pool thread, and
            // exceptions from the fetch surface there through result.Result, not in this catch.
-           _parceiroService.GetParceirosAsync().ContinueWith(ase);
+           _parceiroService.GetParceirosAsync().ContinueWith(OnParceirosLoaded);
         } catch (Exception e)  { SentrySdk.CaptureException(e); }
     }
 
-    private async Task ase(Task<List<Categoria>> result)
+    private async Task OnParceirosLoaded(Task<List<Categoria>> result)
     {
         // CollectionView and button changes must happen on the UI thread, so the continuation
         // marshals everything here.
