@@ -16,7 +16,6 @@ public partial class AddWishItemPage
     {
         InitializeComponent();
         _viewModel = viewModel;
-        var wishService = ServicesProvider.GetService<IWishService>();
         BindingContext = viewModel;
     }
 

@@ -15,7 +15,7 @@ namespace Melnolix.Pages;
 public partial class FornecerFeedBackPage : ContentPage
 {
 
-    bool _foiUtiul;
+    bool _foiUtil;
     string _contentId;
     /// <summary>
     /// Retries only on a non-success status. An exception thrown by PostAsync is not handled here
@@ -27,10 +27,10 @@ public partial class FornecerFeedBackPage : ContentPage
             Console.WriteLine($"Tentativa {retryCount} de enviar feedback falhou. Tentando novamente...");
         });
 
-    public FornecerFeedBackPage(bool foiUtiul, string contentId)
+    public FornecerFeedBackPage(bool foiUtil, string contentId)
     {
         this.InitializeComponent();
-        _foiUtiul = foiUtiul;
+        _foiUtil = foiUtil;
         _contentId = contentId;
     }
 
@@ -53,7 +53,7 @@ public partial class FornecerFeedBackPage : ContentPage
             var jsonContent = JsonConvert.SerializeObject(new
             {
                 contentId = _contentId,
-                foiUtil = _foiUtiul,
+                foiUtil = _foiUtil,
                 descricao = txtFeedback.Text ?? "",
                 pessoaId = App.GetUserContext().User.PessoaId
             });

@@ -176,16 +176,16 @@ public partial class MatchGame : ContentPage
             // Clearing raises an empty selection, which is ignored.
             if (e.CurrentSelection.Count == 0)
                 return;
-            var logica = e.CurrentSelection[0] as ItemSelectedModel;
+            var item = e.CurrentSelection[0] as ItemSelectedModel;
             // Once three items are selected, further taps can only deselect, which caps the choice
             // at three.
             if (Items.Count(a => a.IsSelected) >= 3)
             {
-                if (!logica.IsSelected)
+                if (!item.IsSelected)
                     return;
             }
 
-            logica.IsSelected = !logica.IsSelected;
+            item.IsSelected = !item.IsSelected;
         }
         catch (Exception exception)
         {

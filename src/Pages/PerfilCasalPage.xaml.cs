@@ -43,10 +43,10 @@ namespace Melnolix.Pages
 
             // After the photo changes, the session profile is renewed and the user reloaded so
             // other screens see the new photo.
-            _viewModel.OnFotoPerfilAlterada += clearImagecached;
+            _viewModel.OnFotoPerfilAlterada += AtualizaUsuarioLogado;
         }
 
-        private async void clearImagecached(object sender, string dir)
+        private async void AtualizaUsuarioLogado(object sender, string dir)
         {
             // GetUserMe runs only when Renew reports true, so a failed renewal leaves the cached
             // user as it was.
@@ -112,7 +112,7 @@ namespace Melnolix.Pages
             Shell.Current.Navigation.PopToRootAsync();
         }
 
-        private async void OpenWithListPage_OnTapped(object sender, TappedEventArgs e)
+        private async void OpenWishListPage_OnTapped(object sender, TappedEventArgs e)
         {
             try
             {
