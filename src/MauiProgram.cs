@@ -173,7 +173,7 @@ public static class MauiProgram
 
         // Registrar as páginas de Elogio
         mauiAppBuilder.Services.AddSingleton<ElogioPage>();
-        mauiAppBuilder.Services.AddSingleton<CrairElogioPage>();
+        mauiAppBuilder.Services.AddSingleton<CriarElogioPage>();
         mauiAppBuilder.Services.AddSingleton<ElogioDetalhePage>();
         return mauiAppBuilder;
     }
@@ -214,7 +214,7 @@ public static class MauiProgram
 
         // Rotas para as páginas de Elogio
         Routing.RegisterRoute("ElogioPage", typeof(ElogioPage));
-        Routing.RegisterRoute("CrairElogioPage", typeof(CrairElogioPage));
+        Routing.RegisterRoute("CriarElogioPage", typeof(CriarElogioPage));
         Routing.RegisterRoute("ElogioDetalhePage", typeof(ElogioDetalhePage));
         // Tables are created here, inside route registration, so any startup path that registers
         // routes also has the database ready.

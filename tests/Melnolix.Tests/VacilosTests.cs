@@ -263,7 +263,7 @@ public class VacilosTests : TesteDoApp
         await AbreCaixinha("elogios");
         await Elogios(0);
         await Ui(() => Toca(Todos<View>(App.CurrentPage).First(v => v.GestureRecognizers.Count > 0)));
-        await EsperaPagina<CrairElogioPage>();
+        await EsperaPagina<CriarElogioPage>();
 
         await Ui(() =>
         {
@@ -278,7 +278,7 @@ public class VacilosTests : TesteDoApp
         });
         await Elogios(1);
         await Ui(() => Toca(Todos<View>(App.CurrentPage).First(v => v.GestureRecognizers.Count > 0)));
-        await EsperaPagina<CrairElogioPage>();
+        await EsperaPagina<CriarElogioPage>();
         Assert.False(await Ui(() => Todos<Label>(App.CurrentPage).Any(l => l.Text == "Preencha todos os campos")));
         var elogio = Banco.Com(() => Banco.Elogios.Single(e => e.CasalId == CasalDe(ele)));
         Assert.Equal(("Cuidou de mim", "Quando fiquei doente", PessoaDe(ela), PessoaDe(ele)), (elogio.Titulo, elogio.Descricao, elogio.PessoaIdOrigem, elogio.PessoaIdDestino));

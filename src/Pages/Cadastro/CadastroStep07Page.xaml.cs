@@ -13,10 +13,10 @@ public partial class CadastroStep07Page : global::Microsoft.Maui.Controls.Conten
         BindingContext = cadastroView;
         // The handler is attached on every construction and never detached, so each page instance
         // stays subscribed to the view model.
-        cadastroView.OnErrorAoCriarConta += ErroAoCrirConta;
+        cadastroView.OnErrorAoCriarConta += ErroAoCriarConta;
     }
 
-    async void ErroAoCrirConta(object sender, System.EventArgs e)
+    async void ErroAoCriarConta(object sender, System.EventArgs e)
     {
     }
 

@@ -24,7 +24,7 @@ public partial class ElogioPage : ContentPage
    
    private async void TapGestureRecognizer_OnTapped(object? sender, TappedEventArgs e)
    {
-       await Shell.Current.GoToAsync("CrairElogioPage");
+       await Shell.Current.GoToAsync("CriarElogioPage");
    }
 
    private void NavegaParaDetalhesElogio_OnTapped(object? sender, TappedEventArgs e)

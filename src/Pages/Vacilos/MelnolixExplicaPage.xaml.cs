@@ -59,8 +59,7 @@ public partial class MelnolixExplicaPage : ContentPage
 
                     // Data is shown through ToString, so the label displays whatever text form the
                     // service returned.
-                    var response = resultado.Data.ToString();
-                    lblAvaliacao.Text = response;
+                    lblAvaliacao.Text = resultado.Data.ToString();
                 }
                 catch (Exception e)
                 {

@@ -18,14 +18,14 @@ namespace Melnolix.Pages.Videos
         /// </summary>
         private void TapGestureRecognizer_OnTapped(object sender, TappedEventArgs e)
         {
-            if (e.Parameter is not Video value) return;
+            if (e.Parameter is not Video video) return;
             // The key must match the player page's QueryProperty name "UrlVideo".
-            var pushpage = new ShellNavigationQueryParameters
+            var parameters = new ShellNavigationQueryParameters
             {
-                { "UrlVideo", value.Url }
+                { "UrlVideo", video.Url }
             };
 
-            Shell.Current.GoToAsync("videosPlayer", pushpage);
+            Shell.Current.GoToAsync("videosPlayer", parameters);
         }
     }
 }

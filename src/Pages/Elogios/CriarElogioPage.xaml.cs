@@ -2,11 +2,11 @@ using Melnolix.ViewModels;
 
 namespace Melnolix.Pages.Elogios;
 
-public partial class CrairElogioPage : ContentPage
+public partial class CriarElogioPage : ContentPage
 {
     private readonly ElogioViewModel _viewModel;
 
-    public CrairElogioPage(ElogioViewModel viewModel)
+    public CriarElogioPage(ElogioViewModel viewModel)
     {
         InitializeComponent();
         // The injected view model is kept in a field and also made the binding context, so XAML
