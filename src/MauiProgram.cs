@@ -204,7 +204,7 @@ public static class MauiProgram
         Routing.RegisterRoute("QuemSomosPage", typeof(QuemSomosPage));
         Routing.RegisterRoute("PoliticaDePrivacidade", typeof(PoliticaDePrivacidade));
         Routing.RegisterRoute("ReportarProblemaPage", typeof(ReportarProblemaPage));
-        Routing.RegisterRoute("VerTodosArigosPage", typeof(VerTodosArtigosPage));
+        Routing.RegisterRoute("VerTodosArtigosPage", typeof(VerTodosArtigosPage));
         Routing.RegisterRoute("TagsArtigosPage", typeof(TagsArtigosPage));
         Routing.RegisterRoute("CalendarViewPage", typeof(CalendarViewPage));
         Routing.RegisterRoute("CalendarioCriarRegistroPage", typeof(CalendarioCriarRegistroPage));

@@ -53,7 +53,7 @@ public partial class ArtigosView : ContentView
             haptic.Perform(HapticFeedbackType.Click);
             // Passes the view model's Artigos, not the ArtigosMainPage strip, so the list page
             // receives that collection.
-            await Shell.Current.GoToAsync("VerTodosArigosPage", new ShellNavigationQueryParameters() { { "Artigos", viewModel.Artigos } });
+            await Shell.Current.GoToAsync("VerTodosArtigosPage", new ShellNavigationQueryParameters() { { "Artigos", viewModel.Artigos } });
         }
         catch (Exception exception)
         {
