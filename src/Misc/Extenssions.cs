@@ -24,7 +24,7 @@ namespace Melnolix.Misc
             {
                 foreach (var child in controller.LogicalChildren)
                 {
-                    var result = FindChild<T>((Element)child);
+                    var result = FindChild<T>(child);
                     if (result != null)
                     {
                         return result;
