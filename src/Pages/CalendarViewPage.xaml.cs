@@ -22,7 +22,7 @@ public partial class CalendarViewPage : ContentPage
             _calendario.OnDateChanged += (sender, data) => _calendarioViewModel.FiltraEventoCommand.Execute(data);
             // Each load re-filters to the month the view shows.
             _calendarioViewModel.OnCalendarioLoaded += (o, e) => _calendarioViewModel.FiltraEventoCommand.Execute(_calendario.SelectedDate);
-            GriCalendario.Children.Add(_calendario);
+            GridCalendario.Children.Add(_calendario);
         }
         catch (Exception e)
         {
