@@ -1,6 +1,4 @@
 using Melnolix.ViewModels;
-using Melnolix.Provider;
-using Melnolix.Services.Interfaces;
 
 namespace Melnolix.Pages;
 
